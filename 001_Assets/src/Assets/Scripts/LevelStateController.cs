@@ -1,0 +1,231 @@
+using UnityEngine;
+using System.Collections;
+using UnityScript.Lang;
+public class LevelStateController : MonoBehaviour
+{
+	int levelID;
+	string levelName;
+    int i=0;
+    Transform clone;
+    dynamic p;
+    dynamic cam;
+
+    public float gravity=200;
+	public float playerWonAt;
+	public float playerDiedAt;
+	public bool playerIsDead=false;
+	public bool paused=false;
+
+	public object checkpointTrack;
+	public Vector3 checkpoint;
+	public bool enteredCheckpoint=false;
+	public float enteredCheckpointAt;
+
+	public bool cutscene=false;
+	public Hashtable cutsceneCamInfo;
+	public Hashtable cutscenePlayerInfo;
+	public Array cutsceneActorInfo;
+
+	public Array switches;                            //array of switches to signal
+	public Array enemiesToReset;                      //array of enemies to return to original state
+
+	public Transform noisePrefab;                     //loud noise prefab for transform instantiation
+	dynamic ln;                                       //loud noise instance
+
+	public void Awake(){
+		p = GameObject.Find("Player").GetComponent("Player");
+		this.levelID = Application.loadedLevel;
+		this.levelName = Application.loadedLevelName;
+		cam = Camera.main.GetComponent("CameraController");
+
+		cutsceneCamInfo=new Hashtable();
+		cutscenePlayerInfo=new Hashtable();
+		cutsceneActorInfo = new Array();
+
+		switches = new Array();
+		enemiesToReset = new Array();
+
+		checkpoint = Vector3.one*-100;
+	}
+
+	public void Update(){
+		if(enteredCheckpoint&&Time.realtimeSinceStartup-enteredCheckpointAt<=2){}
+		else enteredCheckpoint=false;
+
+		if(playerIsDead&&cam.fadedToBlack){
+			if(Input.GetButtonDown("Jump")){
+				cam.ShowLoadingScreen();
+				Respawn();
+			}else if(Input.GetButtonDown("Cancel")){
+				cam.ShowLoadingScreen();
+				Application.LoadLevel(0);
+			}
+		}else if(p.doneDying==true&&!cam.fadingToBlack){
+			cam.StartFadeToBlack(1);
+		}
+	}
+
+	public void PlayerDied(){
+		playerDiedAt=Time.realtimeSinceStartup;
+		playerIsDead=true;
+		p.OnDeath();
+		StopEverythingButPlayer();
+	}
+
+	public void SetLevelID(int x){
+		levelID=x;
+	}
+
+	public void SetStatus(int x){
+	}
+	
+	public int GetLevelID(){
+		return levelID;
+	}
+	
+	public string GetLevelName(){
+		return levelName;
+	}
+
+	public void TimeScale(float f){
+		Time.timeScale=f;
+	}
+
+	public void TogglePause(){
+		if(paused || Time.timeScale>=1){
+			Redcoat[] reds = FindObjectsOfType(typeof(Redcoat)) as Redcoat[];
+
+			if(paused){
+				Time.timeScale=1;
+				for(int rrr=0;rrr<reds.Length;rrr++)
+					((dynamic)reds[rrr].GetComponent("SuperSprite")).UnpauseAnim();
+				p.GetComponent("SuperSprite").UnpauseAnim();
+				paused=false;
+			}else{
+				Time.timeScale=0;
+				for(int rrr=0;rrr<reds.Length;rrr++)
+					((dynamic)reds[rrr].GetComponent("SuperSprite")).PauseAnim();
+				p.GetComponent("SuperSprite").PauseAnim();
+				paused=true;
+			}
+		}
+	}
+
+	public void StartCutscene(Hashtable cam,Hashtable player,Array actor){
+		SetCutsceneCamInfo(cam);
+		SetCutscenePlayerInfo(player);
+		SetCutsceneActorInfo(actor);
+
+		p.playerControl=false;
+
+		cutscene=true;
+	}
+
+	public void StopCutscene(){
+		cutscene=false;
+
+		p.playerControl=true;
+	}
+
+	public Hashtable GetCutsceneCamInfo(){
+		return cutsceneCamInfo;
+	}
+
+	public void SetCutsceneCamInfo(Hashtable h){
+		cutsceneCamInfo=h;
+	}
+	
+	public void SetCutsceneCamInfo(string a,object b){
+		cutsceneCamInfo[a]=b;
+	}
+
+	public Hashtable GetCutscenePlayerInfo(){
+		return cutscenePlayerInfo;
+	}
+	
+	public void SetCutscenePlayerInfo(Hashtable h){
+		cutscenePlayerInfo=h;
+	}
+	
+	public void SetCutscenePlayerInfo(string a,object b){
+		cutscenePlayerInfo[a]=b;
+	}
+
+	public Array GetCutsceneActorInfo(){
+		return cutsceneActorInfo;
+	}
+	
+	public void SetCutsceneActorInfo(Array a){
+		cutsceneActorInfo=a;
+	}
+
+	public void SpawnLoudNoise(Vector3 l,float m){
+		ln=Instantiate(noisePrefab,l,Quaternion.identity);
+		ln.magnitude=m;
+		ln=null;
+	}
+	
+        public void Respawn()
+        {
+            Redcoat[] reds = FindObjectsOfType(typeof(Redcoat)) as Redcoat[];
+
+	   		for(int rrr=0;rrr<reds.Length;rrr++)
+	   		{
+				((dynamic)reds[rrr].myTrack).Unregister(reds[rrr].gameObject);
+				((dynamic)reds[rrr].GetComponent("SuperSprite")).UnpauseAnim();
+				if(!reds[rrr].isDowned)
+					reds[rrr].Spawn();
+			}
+
+			for(int rrr=0;rrr<enemiesToReset.length;rrr++){
+				((dynamic)enemiesToReset[rrr]).myTrack.Unregister(((dynamic)enemiesToReset[rrr]).gameObject);
+				((dynamic)enemiesToReset[rrr]).GetComponent("SuperSprite").UnpauseAnim();
+				((dynamic)enemiesToReset[rrr]).Spawn();
+			}
+
+			p.myTrack.Unregister(p.gameObject);
+			p.Spawn();
+			cam.OnRespawn();
+			
+			for(int rrr=0;rrr<switches.length;rrr++)
+				((dynamic)switches[rrr]).SendMessage("Respawn",SendMessageOptions.DontRequireReceiver);
+			
+			playerIsDead=false;
+			
+			cam.HideLoadingScreen();
+			
+		}
+	
+	public void RespawnMeLater(Redcoat rrr){
+		enemiesToReset.Push(rrr);
+	}
+	
+	public void RespawnMeLater(GameObject g){
+		switches.Push(g);
+	}
+	
+	public void EnterCheckpoint(Vector3 v){
+		switches.Clear();
+		enemiesToReset.Clear();
+		checkpoint=v;
+		checkpointTrack = p.myTrack;
+		enteredCheckpoint=true;
+		enteredCheckpointAt=Time.realtimeSinceStartup;
+	}
+	
+	public void StopEverythingButPlayer(){
+		iTween.Stop();
+
+		Redcoat[] reds = FindObjectsOfType(typeof(Redcoat)) as Redcoat[];
+		
+		for(int rrr=0;rrr<reds.Length;rrr++)
+			reds[rrr].Freeze();
+	}
+	
+	public void PlayerWon(){
+            p.Win();
+			StopEverythingButPlayer();
+			cam.ShowVictorySplash();
+			playerWonAt=Time.realtimeSinceStartup;
+        }
+}

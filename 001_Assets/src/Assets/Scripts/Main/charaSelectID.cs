@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class charaSelectID : MonoBehaviour {
+
+	public int characterID;
+	
+	public virtual void Awake () {
+		DontDestroyOnLoad(transform.gameObject);
+		characterID = 0;
+	}
+
+	public virtual void Update () {
+		if(Input.GetAxisRaw("Horizontal") < 0 && characterID > 0)
+			characterID--;
+		else if(Input.GetAxisRaw("Horizontal") > 0 && characterID < 2)
+			characterID++;
+	}
+	
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class HangingTrigger : MonoBehaviour 
+{
+	dynamic p;
+
+	AudioManager audioManager;
+
+	public void Awake()
+	{
+		p = GameObject.Find("Player").GetComponent("Player");
+	}
+
+	public void Start()
+	{
+		Transform parentTransform = transform.parent;
+		AudioManager genericAudioManager=(AudioManager)parentTransform.GetComponentInChildren(typeof(AudioManager));
+		if(genericAudioManager!=null)
+			audioManager=genericAudioManager;
+	}
+	
+	public void OnTriggerEnter(Collider other)
+	{
+		if(other.name == "Box" && other.transform.parent.name == "PointHanger" && !p.isHanging && p.v >= 0 && !p.isSlamming)
+		{
+			p.StartHanging(other.gameObject);
+			if(audioManager){
+				audioManager.PlaySoundEffect(SFXKey.Graving);
+			}
+		}
+	}
+	
+	public void OnTriggerExit(Collider other)
+	{
+		if(other.name == "Hanger" && p.isHanging)
+		{
+			p.StopHanging();
+		}
+	}
+}

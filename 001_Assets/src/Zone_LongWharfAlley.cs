@@ -1,0 +1,75 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Zone_LongWharfAlley : MonoBehaviour
+{
+	public object Player;
+    public object PlayerController;
+    public object PlayerMovement;
+    [System.NonSerialized]
+    public Vector3[] zoneInfo;
+    public Vector3 newPlayerForwardDir;
+    public Vector3 newCameraGoalPos;
+    public Vector3 newPlayerPosition;
+    public Vector3 newRotationFactor;
+    public Vector3 snapToFactor;
+    public Vector3 snapToAdditive;
+    public string zoneName;
+    public Vector3 fov;
+	
+	public Zone_LongWharfAlley(){}
+
+    /* Called when the project is started or the scene is loaded. */
+    public virtual void Awake (){
+        Player = GameObject.Find("Player");
+        PlayerController = ((GameObject)Player).GetComponent("PlatformerController");
+        PlayerMovement = ((PlatformerController)PlayerController).movement;
+
+        newPlayerForwardDir = new Vector3(0,0,1); //this is the direction the player will be facing.
+
+        newCameraGoalPos = new Vector3(10,Mathf.Max(0,Mathf.RoundToInt(GameObject.Find("Player").transform.Find("Sprites").transform.position.y)),0);
+        newPlayerPosition = new Vector3(34,1,.193f); //with the exception of z, unless there's another way to 'shift' your player's focus to a transitional state. This is the change for the player.
+
+        //The camera currently keeps track of the player's y-position
+
+        newRotationFactor = new Vector3(0,0,0);
+
+        //SnapToFactor defines what axis NOT to snap to.
+        snapToFactor = new Vector3(0,1,1);
+        snapToAdditive = new Vector3(34,0,0);
+		fov = new Vector3(32, 0, 0);
+
+        zoneName = "Long Wharf Alley";
+        zoneInfo = new Vector3[7];
+        //This means that there are seven values that you need to fill out, and each index corresponds to the Vector3 position.
+        //i.e. the array is empty at this point.
+        zoneInfo[0] = new Vector3(0,-90,0);
+        zoneInfo[1] = newPlayerForwardDir;
+        zoneInfo[2] = newCameraGoalPos;
+        zoneInfo[3] = newPlayerPosition;
+        zoneInfo[4] = snapToFactor;
+        zoneInfo[5] = snapToAdditive;
+        zoneInfo[6] = fov;
+    }
+
+    public virtual void OnTriggerEnter ( Collider other   ){
+            if (other.name == "Player"){
+                print(other.name + " collided with " + zoneName);
+                ((PlatformerController)PlayerController).AddZone(zoneName, zoneInfo);
+             }
+            else if (other.name == "Redcoat"){
+                print(other.name + " collided with " + zoneName);
+                other.gameObject.GetComponent<AIController>().AddZone(zoneName, zoneInfo);
+            }
+    }
+    public virtual void OnTriggerExit ( Collider other   ){
+            if (other.name == "Player"){
+                print(other.name + " uncollided with " + zoneName);
+                ((PlatformerController)PlayerController).RemoveZone(zoneName);
+            }
+            else if (other.name == "Redcoat"){
+                print(other.name + " uncollided with " + zoneName);
+                other.gameObject.GetComponent<AIController>().RemoveZone(zoneName);
+            }
+    }
+}

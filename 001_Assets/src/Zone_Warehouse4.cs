@@ -1,0 +1,121 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class Zone_Warehouse4 : MonoBehaviour
+{
+	public object PlayerObject;
+
+	public object PlayerController;
+
+	public object Movement;
+
+	[NonSerialized]
+	public Vector3[] zoneInfo;
+
+	public Vector3 newPlayerForwardDir;
+
+	public Vector3 newCameraGoalPos;
+
+	public Vector3 newPlayerPosition;
+
+	public Vector3 newRotationFactor;
+
+	public Vector3 joint1;
+
+	public Vector3 joint2;
+
+	public Vector3 snapToFactor;
+
+	public Vector3 snapToAdditive;
+
+	public string zoneName;
+
+	public Vector3 fov;
+
+	public Zone_Warehouse4()
+	{
+	}
+
+	public virtual void Awake()
+	{
+		this.PlayerObject = GameObject.Find("Player");
+		this.PlayerController = UnityRuntimeServices.Invoke(this.PlayerObject, "GetComponent", new object[1]
+		{
+			"PlatformerController"
+		}, typeof(MonoBehaviour));
+		this.Movement = UnityRuntimeServices.GetProperty(this.PlayerController, "movement");
+		this.newPlayerForwardDir = new Vector3(0f, 0f, 1f);
+		this.newCameraGoalPos = new Vector3(6f, Mathf.Max(1.5f, RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(this.PlayerObject, "Find", new object[1]
+		{
+			"Sprites"
+		}), "transform"), "position"), "y"))), 0f);
+		this.newRotationFactor = Vector3.zero;
+		this.snapToFactor = new Vector3(0f, 1f, 1f);
+		this.snapToAdditive = new Vector3(10.3f, 0f, 0f);
+		this.fov = new Vector3(55f, 0f, 0f);
+		this.zoneName = "Warehouse4";
+		this.zoneInfo = new Vector3[7];
+		ref Vector3 reference = ref this.zoneInfo[0];
+		reference = new Vector3(0f, -90f, 0f);
+		ref Vector3 reference2 = ref this.zoneInfo[1];
+		reference2 = this.newPlayerForwardDir;
+		ref Vector3 reference3 = ref this.zoneInfo[2];
+		reference3 = this.newCameraGoalPos;
+		ref Vector3 reference4 = ref this.zoneInfo[4];
+		reference4 = this.snapToFactor;
+		ref Vector3 reference5 = ref this.zoneInfo[5];
+		reference5 = this.snapToAdditive;
+		ref Vector3 reference6 = ref this.zoneInfo[6];
+		reference6 = this.fov;
+		this.joint1 = new Vector3(10.28018f, -25.59573f, 21.13382f);
+		ref Vector3 reference7 = ref this.zoneInfo[3];
+		reference7 = this.joint1;
+	}
+
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		if (other.name == "Player")
+		{
+			if (RuntimeServices.ToBool(RuntimeServices.Invoke(this.PlayerController, "IsInZone", new object[1]
+			{
+				"Warehouse3"
+			})))
+			{
+				ref Vector3 reference = ref this.zoneInfo[3];
+				reference = this.joint1;
+			}
+			UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
+			{
+				this.zoneName,
+				this.zoneInfo
+			}, typeof(MonoBehaviour));
+		}
+		else if (other.name == "Redcoat")
+			UnityRuntimeServices.Invoke(other.gameObject.GetComponent("AIController"), "AddZone", new object[2]
+			{
+				this.zoneName,
+				this.zoneInfo
+			}, typeof(MonoBehaviour));
+	}
+
+	public virtual void OnTriggerExit(Collider other)
+	{
+		if (other.name == "Player")
+			UnityRuntimeServices.Invoke(this.PlayerController, "RemoveZone", new object[1]
+		{
+			this.zoneName
+		}, typeof(MonoBehaviour));
+		else if (other.name == "Redcoat")
+			UnityRuntimeServices.Invoke(other.gameObject.GetComponent("AIController"), "RemoveZone", new object[1]
+		{
+			this.zoneName
+		}, typeof(MonoBehaviour));
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,202 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+using System.Collections;
+
+[Serializable]
+public class ReverseXAxisTrack : MonoBehaviour
+{
+	public bool isActive;
+
+	public int trackID;
+
+	public Vector3 forwardDir;
+
+	public Vector3 trackOrigin;
+
+	public Vector3 camTrackOrigin;
+
+	public float zoom;
+
+	public float coverZoom;
+
+	public Array characters;
+
+	public ReverseXAxisTrack()
+	{
+	}
+
+	public virtual float GetCoverZoom()
+	{
+		return coverZoom;
+	}
+
+	public virtual Vector3 GetForwardDir()
+	{
+		return forwardDir;
+	}
+
+	public virtual float GetZoomAtT(float t)
+	{
+		return zoom;
+	}
+
+	public virtual int GetTrackID()
+	{
+		return trackID;
+	}
+
+	public virtual float GetTAtCoords(Vector3 a)
+	{
+		return trackOrigin.x - a.x;
+	}
+
+	public virtual Vector3 GetCoordsAtT(float t)
+	{
+		return trackOrigin - new Vector3(t, (Single)0, (Single)0);
+	}
+
+	public virtual Vector3 ToTrack(Vector3 a)
+	{
+		return Vector3.Scale(GetCoordsAtT(GetTAtCoords(a)), new Vector3((Single)1, (Single)0, (Single)1)) + new Vector3((Single)0, a.y, (Single)0);
+	}
+
+	public virtual Vector3 GetCamCoordsAtT(float t)
+	{
+		return camTrackOrigin - new Vector3(t, (Single)0, (Single)0);
+	}
+
+	public virtual void  Awake()
+	{
+		characters = new Array();
+		if (transform.childCount > 0)
+		{
+			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
+			if (iterator != null)
+			{
+				while (iterator.MoveNext())
+				{
+					object iteratorVariable0 = iterator.Current;
+					if (!(iteratorVariable0 is Transform))
+					{
+						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
+					}
+					Transform child = (Transform)iteratorVariable0;
+					child.gameObject.active = false;
+				}
+			}
+		}
+	}
+
+	public virtual void  Update()
+	{
+	}
+
+	public virtual void  OnTriggerEnter(Collider a)
+	{
+		if (a.gameObject.name == "Player" || a.gameObject.name == "Redcoat")
+		{
+			UnityRuntimeServices.Invoke(a.gameObject.GetComponent(a.gameObject.name), "EnterOtherTrack", new object[]{gameObject}, typeof(MonoBehaviour));
+		}
+	}
+
+	public virtual void  OnTriggerExit(Collider a)
+	{
+		if (a.gameObject.name == "Player" || a.gameObject.name == "Redcoat")
+		{
+			UnityRuntimeServices.Invoke(a.gameObject.GetComponent(a.gameObject.name), "ExitOtherTrack", new object[0], typeof(MonoBehaviour));
+		}
+	}
+
+	public virtual void  OnActivation()
+	{
+		isActive = true;
+		if (transform.childCount > 0)
+		{
+			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
+			if (iterator != null)
+			{
+				while (iterator.MoveNext())
+				{
+					object iteratorVariable0 = iterator.Current;
+					if (!(iteratorVariable0 is Transform))
+					{
+						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
+					}
+					Transform child = (Transform)iteratorVariable0;
+					child.gameObject.active = true;
+				}
+			}
+		}
+	}
+
+	public virtual void  OnDeactivation()
+	{
+		isActive = false;
+		if (transform.childCount > 0)
+		{
+			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
+			if (iterator != null)
+			{
+				while (iterator.MoveNext())
+				{
+					object iteratorVariable0 = iterator.Current;
+					if (!(iteratorVariable0 is Transform))
+					{
+						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
+					}
+					Transform child = (Transform)iteratorVariable0;
+					child.gameObject.active = false;
+				}
+			}
+		}
+	}
+
+	public virtual void  Register(GameObject g)
+	{
+		if (g.tag == "Player")
+		{
+			OnActivation();
+		}
+		else
+		{
+			if (g.tag == "Redcoat")
+			{
+				characters.Push(g);
+				UnityRuntimeServices.Invoke(g.GetComponent("Redcoat"), "SetDepth", new object[]{(Single)((Single)(characters.length) / 50)}, typeof(MonoBehaviour));
+			}
+		}
+	}
+
+	public virtual void  Unregister(GameObject g)
+	{
+		if (g.tag == "Player")
+		{
+			OnDeactivation();
+		}
+		else
+		{
+			if (g.tag == "Redcoat")
+			{
+				int i = 0;
+				for (; i < characters.length; i++)
+				{
+					if (RuntimeServices.EqualityOperator(g.name, UnityRuntimeServices.GetProperty(characters[i], "name")))
+					{
+						characters.RemoveAt(i);
+					}
+				}
+				i = 0;
+				for (; i < characters.length; i++)
+				{
+					UnityRuntimeServices.Invoke(RuntimeServices.Invoke(characters[i], "GetComponent", new object[]{"Redcoat"}), "SetDepth", new object[]{(Single)((Single)(i + 1) / 50)}, typeof(MonoBehaviour));
+				}
+			}
+		}
+	}
+
+	public virtual void  Main()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum myOverride {
+	none,
+	hitstun,
+	dead,
+	cutscene,
+	victory
+}
