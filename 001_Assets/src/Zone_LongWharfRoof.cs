@@ -25,12 +25,13 @@ public class Zone_LongWharfRoof : MonoBehaviour
         newPlayerForwardDir = new Vector3(1,0,0);
         newCameraGoalPos = new Vector3(0,Mathf.Max(3,Mathf.RoundToInt(GameObject.Find("JosephSprites1").transform.position.y)),-15);
         zoneName = "Long Wharf Roof";
-        zoneInfo = new Vector3[5];
+        zoneInfo = new Vector3[7];
         zoneInfo[0] = Vector3.zero;
         zoneInfo[1] = newPlayerForwardDir;
         zoneInfo[2] = newCameraGoalPos;
         zoneInfo[3] = newPlayerPosition;
-        zoneInfo[4] = newRotationFactor;
+        zoneInfo[4] = Vector3.one;
+        zoneInfo[6] = new Vector3(32,0,0);
 }
    public virtual void OnTriggerEnter ( Collider other   ){
             if (other.name == "Player"){

@@ -32,6 +32,9 @@ public class LevelStateController : MonoBehaviour
 	public Transform noisePrefab;                     //loud noise prefab for transform instantiation
 	dynamic ln;                                       //loud noise instance
 
+	public Array[] AISpawnLocations;                  //per gameplay level from level 3: that level's enemy spawn points
+	public Array AIEnemyList;                         //the level's AIControllers
+
 	public void Awake(){
 		p = GameObject.Find("Player").GetComponent("Player");
 		this.levelID = Application.loadedLevel;
@@ -46,6 +49,10 @@ public class LevelStateController : MonoBehaviour
 		enemiesToReset = new Array();
 
 		checkpoint = Vector3.one*-100;
+
+		AIEnemyList = new Array();
+		foreach(AIController ai in FindObjectsOfType(typeof(AIController)))
+			AIEnemyList.Push(ai);
 	}
 
 	public void Update(){
@@ -160,7 +167,7 @@ public class LevelStateController : MonoBehaviour
 	}
 
 	public void SpawnLoudNoise(Vector3 l,float m){
-		ln=Instantiate(noisePrefab,l,Quaternion.identity);
+		ln=((Transform)Instantiate(noisePrefab,l,Quaternion.identity)).GetComponent("LoudNoise");
 		ln.magnitude=m;
 		ln=null;
 	}

@@ -17,9 +17,9 @@ public class PlatformerController : MonoBehaviour
 	[HideInInspector]
 	public AudioManager audioManager;
 
-	public PlatformerControllerMovement movement;
+	public PlatformerControllerMovement movement = new PlatformerControllerMovement();
 
-	public PlatformerControllerJumping jump;
+	public PlatformerControllerJumping jump = new PlatformerControllerJumping();
 
 	private CharacterController controller;
 
@@ -83,7 +83,7 @@ public class PlatformerController : MonoBehaviour
 		if ((Object) audio != (Object) null)
 		{
 			audioManager = audio;
-			((dynamic) audioManager).SetSFXActorByCharacterID(this.characterID);
+			((dynamic) audioManager).SetPlayerCharacterActorByCharacterID(this.characterID);
 			audioManager.Init();
 		}
 		SetControllerSize(false);
@@ -207,7 +207,7 @@ public class PlatformerController : MonoBehaviour
 	{
 		if ((sprite.GetCurAnim().name != asdf) && (!sprite.IsHidden()))
 		{
-			sprite.PlayAnim(((dynamic) anim).SetAnim(asdf));
+			((dynamic) anim).SetAnim(asdf);
 		}
 	}
 
@@ -219,7 +219,7 @@ public class PlatformerController : MonoBehaviour
 		shakeParams.Add("time", 0.75f);
 		iTween.ShakePosition(cam, shakeParams);
 
-		for (int i = 0; i < l.AISpawnLocations[l.levelID - 3].length; i++)
+		for (int i = 0; i < l.AISpawnLocations[l.GetLevelID() - 3].length; i++)
 		{
 			print(l.AIEnemyList[i].gameObject.GetComponent("AIController").inSlamRange);
 			if (l.AIEnemyList[i].gameObject.GetComponent("AIController").inSlamRange)
@@ -334,7 +334,7 @@ public class PlatformerController : MonoBehaviour
 			movement.isSliding = false;
 			movement.actionTime = 0;
 
-			for (int i = 0; i < l.AISpawnLocations[l.levelID - 3].length; i++)
+			for (int i = 0; i < l.AISpawnLocations[l.GetLevelID() - 3].length; i++)
 			{
 				if (l.AIEnemyList[i].gameObject.GetComponent("AIController").hasBeenSlid)
 				{
@@ -688,7 +688,7 @@ public class PlatformerController : MonoBehaviour
 					movement.isHanging = false;
 					movement.speed = 0;
 					canControl = false;
-					((dynamic) movement.takedownVictim.GetComponent("AIController")).GetTakendown();
+					((dynamic) movement.takedownVictim.GetComponent("AIController")).GetTakenDown();
 					PerformInvTakedown();
 				}
 				else
@@ -1125,4 +1125,38 @@ public class PlatformerController : MonoBehaviour
 	public virtual void Reset() => gameObject.tag = "Player";
 
 	public virtual void SetControllable(bool controllable) => canControl = controllable;
+}
+
+[Serializable]
+public class PlatformerControllerMovement
+{
+	public float runSpeed = 6;
+	public float crawlSpeed = 0.5f;
+	public float accel = 0.4f;
+	public float gravity = 50;
+	public float maxFallSpeed = 20;
+
+	public Vector3 direction, curDir, inAirVelocity, velocity, stealthVector, controllerCrouchSize;
+	public float speed, verticalSpeed, actionTime, hangTime, invulnTime, blinkInterval, blinkTimer;
+	public int blinkFlag;
+	public float[] hitstunTime;
+	public Vector3[] controllerBaseSize;
+	public CollisionFlags collisionFlags;
+
+	public bool isMoving, isIdle, isCrouching, isCrawling, isHanging, isPullingUp, isGrappling, isBeingHit, tempInvuln;
+	public bool isSwiping, hasSwiped, isKicking, hasKicked, isSliding, isCharging, isSlamming, slammed, isTackling;
+	public bool isInStealth, isCovering, stealthEnable1, stealthEnable2, turnEnable, turnFlag, canDropThrough, canSidle;
+	public bool canTakedown, takingDown, canHoldup;
+	public GameObject takedownVictim, grapplePoint;
+
+	public Vector3[] primaryZoneInfo, secondaryZoneInfo;
+	public string primaryZoneName, secondaryZoneName;
+}
+
+[Serializable]
+public class PlatformerControllerJumping
+{
+	public float height = 2;
+	public bool jumping, reachedApex;
+	public int numberOfJumps;
 }

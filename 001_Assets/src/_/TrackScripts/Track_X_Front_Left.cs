@@ -19,7 +19,7 @@ public class XAxisTrack : MonoBehaviour
 
 	public float coverZoom;
 
-	public Array characters;
+	public UnityScript.Lang.Array characters;
 
 	public Vector3 spawnPoint;
 	
@@ -74,7 +74,7 @@ public class XAxisTrack : MonoBehaviour
 
 	public virtual void  Awake()
 	{
-		characters = new Array();
+		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
 			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();

@@ -21,7 +21,7 @@ public class ZAxisTrack : MonoBehaviour
 
 	public float coverZoom;
 
-	public Array characters;
+	public UnityScript.Lang.Array characters;
 
 	public ZAxisTrack()
 	{
@@ -69,7 +69,7 @@ public class ZAxisTrack : MonoBehaviour
 
 	public virtual void  Awake()
 	{
-		characters = new Array();
+		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
 			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();

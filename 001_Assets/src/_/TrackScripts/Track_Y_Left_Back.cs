@@ -21,7 +21,7 @@ public class ReverseXAxisTrack : MonoBehaviour
 
 	public float coverZoom;
 
-	public Array characters;
+	public UnityScript.Lang.Array characters;
 
 	public ReverseXAxisTrack()
 	{
@@ -69,7 +69,7 @@ public class ReverseXAxisTrack : MonoBehaviour
 
 	public virtual void  Awake()
 	{
-		characters = new Array();
+		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
 			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();

@@ -21,7 +21,7 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 
 	public float coverZoom;
 
-	public Array characters;
+	public UnityScript.Lang.Array characters;
 
 	public GameObject[] objectsToHide;
 
@@ -71,7 +71,7 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 
 	public virtual void  Awake()
 	{
-		characters = new Array();
+		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
 			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();

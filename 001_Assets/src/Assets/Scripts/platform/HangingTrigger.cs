@@ -6,9 +6,17 @@ public class HangingTrigger : MonoBehaviour
 
 	AudioManager audioManager;
 
+	Vector3 defaultPos;
+
 	public void Awake()
 	{
 		p = GameObject.Find("Player").GetComponent("Player");
+		defaultPos = transform.localPosition;
+	}
+
+	public void SetDefaultPos()
+	{
+		transform.localPosition = defaultPos;
 	}
 
 	public void Start()

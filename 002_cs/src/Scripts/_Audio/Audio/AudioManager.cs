@@ -288,7 +288,7 @@ public class AudioManager : MonoBehaviour
         {
             if(sfxCont.SFXPlayMode == SFXPlayMode.LOOP_WITH_XFADE) // cross fading 
             {
-                sfxCont.XFader = (gameObject.AddComponent(typeof(XFader)) as XFader);
+                if (sfxCont.XFader == null) sfxCont.XFader = (gameObject.AddComponent(typeof(XFader)) as XFader);
                 sfxCont.XFader.xFadeLength = sfxCont.XFadeInSeconds;
                 if (!sfxCont.XFader.Initialized)
                 {                    

@@ -254,7 +254,7 @@ public class Redcoat : EnemyBase
         transform.position = spawnCoord;
         GameObject go = GameObject.Find(
             "Track " + Application.loadedLevelName + " " + spawnTrack);
-        myTrack = go.GetComponent(go.name);
+        myTrack = go.GetComponent(typeof(MonoBehaviour));
         UnityRuntimeServices.Invoke(
             myTrack, "Register", new object[]{gameObject}, typeof(MonoBehaviour));
         trackPos = RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(
@@ -875,7 +875,7 @@ public class Redcoat : EnemyBase
                 eventOriginTrack = myTrack;
                 eventOriginPos = trackPos;
                 GetAlert();
-                StartledAtNoise();
+                curState = EnemyBase.EnemyState.StartledAtNoise;
             }
             else
             {
@@ -1565,10 +1565,10 @@ public class Redcoat : EnemyBase
     {
         if (!RuntimeServices.EqualityOperator(myTrack, 
                     RuntimeServices.Invoke(z, "GetComponent",
-                    new object[]{RuntimeServices.GetProperty(z, "name")})))
+                    new object[]{typeof(MonoBehaviour)})))
         {
             otherTrack = UnityRuntimeServices.Invoke(z, "GetComponent", new object[]
-                {RuntimeServices.GetProperty(z, "name")}, typeof(MonoBehaviour));
+                {typeof(MonoBehaviour)}, typeof(MonoBehaviour));
             turnEnabled = true;
         }
     }

@@ -57,7 +57,7 @@ public class Cutscene1 : MonoBehaviour
 	public virtual void StartCutsceneWithDelay()
 	{
 		// prevent DelayInSeconds if player already in combat mode
-		if ( ((Redcoat)GameObject.Find("Redcoat00").GetComponent("Redcoat")).curState == 1 )
+		if ( (int)((Redcoat)GameObject.Find("Redcoat00").GetComponent("Redcoat")).curState == 1 )
 			DelayInSeconds = 0;
 		else
 			dur += DelayInSeconds;
@@ -220,8 +220,8 @@ public class Cutscene1 : MonoBehaviour
 					
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorInterval = 0;	
 					
-					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[0] = 5;
-					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[1] = 4;
+					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[0] = (EnemyBase.EnemyState)5;
+					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[1] = (EnemyBase.EnemyState)4;
 					
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorTimers[0] = 8;
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorTimers[1] = 8;

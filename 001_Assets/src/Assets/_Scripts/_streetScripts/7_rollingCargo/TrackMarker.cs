@@ -87,7 +87,7 @@ public class TrackMarker : MonoBehaviour
 		isActive = true;		
 		foreach(Transform t in transform)
 		{
-			t.SendMessage("SetActive", true);
+			t.gameObject.SetActive(true);
 		}
 	}	
 	
@@ -96,7 +96,7 @@ public class TrackMarker : MonoBehaviour
 		isActive = false;		
 		foreach(Transform t in transform)
 		{
-			t.SendMessage("SetActive", false);
+			t.gameObject.SetActive(false);
 		}
 	}
 	

@@ -1,0 +1,5 @@
+public enum GraduationDirection
+{
+	DESCENDING,
+	ASCENDING
+}

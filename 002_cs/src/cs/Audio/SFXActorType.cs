@@ -1,0 +1,8 @@
+public enum SFXActorType
+{
+	CHARACTERS,
+	OBJECTS,
+	GAME,
+	MUSIC,
+	AMBIENCES
+}

@@ -1,0 +1,12 @@
+public enum SFXObjectClass
+{
+	SoundEffect,
+	ContinuousSoundEffect,
+	ContinuousRandomOccurencesSoundEffect,
+	AlternatingSoundEffect,
+	GraduatedSoundEffect,
+	ContinuousGraduatedSoundEffect,
+	DialogSoundEffect,
+	Customized,
+	Alteration
+}

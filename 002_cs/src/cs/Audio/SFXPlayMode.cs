@@ -1,0 +1,8 @@
+public enum SFXPlayMode
+{
+	SINGLE,
+	LOOP,
+	LOOP_WITH_XFADE,
+	REPEATING,
+	PLAY_ON_EVENT
+}
