@@ -1,7 +1,8 @@
 // The example host: Unity's part for this game and no more. It registers the scene builder (Scenes.cs), loads the
 // level given (default 0; an optional second argument is the Player's inspector characterID), then runs the commands
 // typed on standard input, one a line, until end of input:
-//   wait SECONDS · frames N · press NAME (held one frame) · hold NAME [VALUE] · release NAME · show · load N
+//   wait SECONDS · frames N · press NAME (held one frame, then a frame released) · hold NAME [VALUE] · release NAME ·
+//   show · load N
 // The game's own lines (print, Debug.Log, each sound played) are printed as they come.
 using System;
 using System.Collections.Generic;
@@ -35,7 +36,7 @@ public static class Program
 		{
 			case "wait": Host.Wait(float.Parse(w[1])); break;
 			case "frames": Host.Step(int.Parse(w[1])); break;
-			case "press": Host.Press(w[1]); Host.Step(); break;
+			case "press": Host.Press(w[1]); Host.Step(2); break;
 			case "hold": Host.Hold(w[1], w.Length > 2 ? float.Parse(w[2]) : 1); break;
 			case "release": Host.Release(w[1]); break;
 			case "load": Host.LoadLevel(int.Parse(w[1])); break;
@@ -69,6 +70,7 @@ public static class Program
 		On("Rigidbody", "velocity");
 		On("GUI_DrawHUD", "toggle");
 		On("superAIcode", "AIhealth");
+		On("RedcoatHoldup", "i c");
 		On("GameStateController", "framerate");
 		On("XAxisTrack ZAxisTrack ReverseXAxisTrack ZAxisTrackWithHiddenObjects TrackSection TrackSwitch TrackMarker XAxisTrack2 ZAxisTrack2", "isActive");
 	}
@@ -83,7 +85,7 @@ public static class Program
 			for (var t = go.transform.parent; t != null; t = t.parent) depth++;
 			var p = go.transform.position;
 			var parts = new List<string> { new string(' ', 2 * depth) + go.name + $" ({p.x:0.00}, {p.y:0.00}, {p.z:0.00})" };
-			foreach (var c in Components(go))
+			foreach (var c in go.GetComponents(typeof(Component)))
 			{
 				if (Shown.TryGetValue(c.GetType().Name, out var members))
 					foreach (var m in members)
@@ -104,10 +106,6 @@ public static class Program
 		foreach (var d in Host.Drawn) Console.WriteLine("gui " + d);
 	}
 
-	// Unity's GetComponents(typeof(Component)), which the stand-in leaves out (no script calls it): its component list.
-	static IEnumerable<Component> Components(GameObject go) =>
-		(IEnumerable<Component>)typeof(GameObject).GetField("components", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(go);
-
 	static object Read(object o, string path)
 	{
 		foreach (var name in path.Split('.'))
@@ -125,7 +123,7 @@ public static class Program
 	static string Format(object v) => v switch
 	{
 		null => "null",
-		float f => f.ToString("0.##"),
+		float f => f != 0 && Math.Abs(f) < 0.01f ? f.ToString("G2") : f.ToString("0.##"),
 		bool b => b ? "true" : "false",
 		string s => "\"" + s + "\"",
 		Vector3 p => $"({p.x:0.00}, {p.y:0.00}, {p.z:0.00})",

@@ -38,6 +38,7 @@ public static class Scenes
 	}
 
 	static readonly Vector3 X = Vector3.right, Z = Vector3.forward;
+	static readonly Vector3[][] Spawns = { new[] { V(13), V(15.5f) }, new[] { V(4) } }; // the redcoats' of levels 3 and 4
 	static readonly string[] Moves = "Idle Run Jump Falling Landing Flip Crouch CrouchIdle Crawl Hang Shimmy Pullup Cover CoverIdle Shuffle Swipe Kick Slide Charge Tackle Slam1 Slam2 Takedown YoyoPull Hit".Split(' ');
 	static readonly string[] PlayerAnims = "JADS".SelectMany(c => Moves.Select(m => c + m)).ToArray();
 	static readonly string[] RedcoatAnims = "Idle Sideface Patrol Run Startled Punch Kick Stunned HeldUp Takedown KO WakeUp".Split(' ');
@@ -78,11 +79,12 @@ public static class Scenes
 	}
 
 	// 3: the warehouse, a track level. Track 0 runs along x; at x = -9 track 1 turns off along z, at z = 18 track 2 runs
-	// back along -x to the end of the warehouse. Along track 0: a hanging point and a grapple point near the spawn, the
-	// cover (stealth triggers) at x = 8 with a takedown trigger in front, two redcoats, Cutscene1 to the left.
+	// back along -x to the end of the warehouse. Along track 0: the grapple point over the spawn, hanging points at x = 3
+	// and 7.2, the cover (stealth triggers) at x = 8 with the takedown trigger in front, "Redcoat" patrolling from 13 to
+	// 7.15, "Redcoat00" (Cutscene1's actor) looking left from 15.5; to the left the crate, Cutscene1 and the junction.
 	static void Warehouse()
 	{
-		Stage(0, 0, new[] { V(13), V(16) }, new[] { V(4) });
+		Stage(0, 0, Spawns);
 		Music();
 		var t0 = Track<XAxisTrack>(0, 2, X, V(0), V(0, 3, -10), 9, 0, 42, 3);
 		Obj("Crates", t0.gameObject);
@@ -97,23 +99,26 @@ public static class Scenes
 		Track<XAxisTrack2>(7, 9, X, V(0), V(0, 3, -10), 55, 0, 10, 3);
 		Track<ZAxisTrack2>(8, 10, Z, V(-36), V(-46, 3, 0), -36, 22, 3, 12).objectsToHide = new GameObject[0];
 
-		Redcoat("Redcoat", 13, 0, SFXActor.REDCOAT2, (S.IdleRight, 4), (S.PatrolLeft, 2), (S.IdleLeft, 4), (S.Patrol, 2));
-		var a = Redcoat("Redcoat00", 16, 0, SFXActor.REDCOAT1, (S.IdleLeft, 5), (S.IdleLeft, 5));
+		Redcoat("Redcoat", 13, 0, SFXActor.REDCOAT2, (S.IdleRight, 4), (S.PatrolLeft, 3.9f), (S.IdleLeft, 4), (S.Patrol, 3.9f));
+		var a = Redcoat("Redcoat00", 15.5f, 0, SFXActor.REDCOAT1, (S.IdleLeft, 10), (S.PatrolLeft, 2), (S.IdleLeft, 5), (S.Patrol, 2));
 
-		var hanger = Obj("PointHanger", null, 3, 3);
-		Box(Obj("Box", hanger), 1, 0.3f, 1);
-		Box(Obj("Hanger", hanger), 3, 0.6f, 1);
+		foreach (var x in new[] { 3, 7.2f })
+		{
+			var hanger = Obj("PointHanger", null, x, 3);
+			Box(Obj("Box", hanger), 1, 0.3f, 1);
+			Box(Obj("Hanger", hanger), 3, 0.6f, 1);
+		}
 		Add<GrapplePoint>(Box(Obj("GrapplePoint", null, 0.5f, 4.5f), 0.5f, 0.5f, 0.5f));
 		Add<StealthTriggerLeft>(Box(Obj("StealthTriggerLeft", null, 7.6f, 1, 1), 1.5f, 2, 3));
 		Add<StealthTriggerRight>(Box(Obj("StealthTriggerRight", null, 8.4f, 1, 1), 1.5f, 2, 3));
-		Add<TakedownTrigger>(Box(Obj("TakedownTrigger", null, 10, 1), 3, 2, 2));
+		Add<TakedownTrigger>(Box(Obj("TakedownTrigger", null, 8.5f, 1), 4, 2, 2));
 		Add<ShadowZone>(Box(Obj("ShadowZone", null, 8, 1, 1.5f), 3, 2, 1));
 		var c1 = Add<Cutscene1>(Box(Obj("Cutscene1", null, -4.5f, 1), 1, 2, 3));
 		c1.actors = new[] { a };
 		c1.dur = 4;
 		Add<Cutscene2>(Box(Obj("Cutscene2", null, -9, 1, 10), 3, 2, 1)).dur = 3;
 		Add<EndOfWarehouse>(Box(Obj("EndOfWarehouse", null, -39, 1, 18), 2, 2, 3));
-		Add<Rigidbody>(Box(Obj("Crate", null, -1.5f, 0.5f), 1, 1, 1, false));
+		Add<Rigidbody>(Box(Obj("Crate", null, -1, 0.5f), 1, 1, 1, false));
 		Add<GameStateController>(Obj("GameState")).framerate = 60;
 	}
 
@@ -122,7 +127,7 @@ public static class Scenes
 	// its AI, the cart that lets the killer in and removes the wall, the room checkpoint.
 	static void LongWharf()
 	{
-		var p = Stage(26, 0.2f, new[] { V(13), V(16) }, new[] { V(4) });
+		var p = Stage(26, 0.2f, Spawns);
 		Track<XAxisTrack>(0, 0, X, V(0), V(0, 3, -10), 14, 0, 52, 3);
 		var r = Redcoat("Redcoat", 4, 0, SFXActor.REDCOAT3, (S.Patrol, 3), (S.IdleRight, 2), (S.PatrolLeft, 3), (S.IdleLeft, 2));
 		Add<superAIcode>(r);
@@ -151,7 +156,7 @@ public static class Scenes
 		Add<carttEnableKillah>(Box(Obj("CartTrigger", cart, 0, 1), 1, 2, 3));
 		Obj("LOLredcoatKillah", cart).active = false;
 		Box(Obj("wall", null, 15, 1, 0.2f), 0.5f, 2, 3, false);
-		Add<warehouse2longWharf>(Box(Obj("warehouse2longWharf", null, 47, 1, 20), 2, 2, 4));
+		Add<warehouse2longWharf>(Box(Obj("warehouse2longWharf", null, 43, 1, 20), 2, 2, 4));
 		var held = Obj("HeldUpRedcoat", null, 0, 0, 4);
 		Sprite(held, 8, RedcoatAnims);
 		Add<RedcoatHoldup>(held);
@@ -215,13 +220,13 @@ public static class Scenes
 		hud.iconAnalogNoUp = Tex("iconAnalogNoUp", 96, 96);
 		hud.iconButtons = Tex("iconButtons", 128, 96);
 		Add<PlatformerPushBodies>(go);
-		Add<Hitbox_Front>(Box(Obj("Hitbox_Front", go, 0.6f, 0.7f), 0.8f, 1.4f, 0.5f));
+		Add<Hitbox_Front>(Box(Obj("Hitbox_Front", go, 0.35f, 0.7f), 0.3f, 1.4f, 0.5f));
 		Box(Obj("Hitbox_Slide", go, 0.5f, 0.3f), 1, 0.6f, 1).active = false;
 		Box(Obj("Hitbox_Charge", go, 0.7f, 0.7f), 1, 1.4f, 1).active = false;
-		Add<TakedownTrigger>(Box(Obj("InvTakedownTrigger", go, 0, -1), 1, 2, 1)).gameObject.active = false;
+		Add<TakedownTrigger>(Box(Obj("InvTakedownTrigger", go, 0, -0.6f), 1, 1.2f, 1)).gameObject.active = false;
 		Add<HangingTrigger>(Box(Obj("HangingTrigger", go, 0, 1.6f), 0.5f, 0.4f, 1));
 		Add<GrappleTrigger1>(Box(Obj("GrappleTrigger1", go, 0, 3.5f), 1, 5, 0.5f));
-		Add<GrappleTrigger2>(Box(Obj("GrappleTrigger2", go, 0.75f, 3.5f), 1, 5, 0.5f));
+		Add<GrappleTrigger2>(Box(Obj("GrappleTrigger2", go, 0.5f, 3.5f), 0.5f, 5, 0.5f));
 		var candle = Obj("Candle", go, 0.3f, 1, -1);
 		Add<Light>(candle);
 		Add<CandleController>(candle);
@@ -245,7 +250,7 @@ public static class Scenes
 		r.runSpeed = 5;
 		r.maxFallSpeed = 20;
 		Add<AIController>(go);
-		var vision = Box(Obj("Vision", go, 0, 1), 1, 2, 6, true, 0, 0, 3);
+		var vision = Box(Obj("Vision", go, 0, 1), 1, 1, 6, true, 0, 0, 3);
 		Add<Renderer>(vision);
 		Add<VisionTrigger>(vision);
 		Add<PunchTrigger>(Box(Obj("PunchTrigger", go, 0, 1), 3, 2, 1));
@@ -320,11 +325,11 @@ public static class Scenes
 		return a;
 	}
 
-	// A PackedSprite with these animations, each `frames` frames at 10 fps.
+	// A PackedSprite with these animations, each `frames` frames at 10 fps; a landing plays once.
 	static PackedSprite Sprite(GameObject go, int frames, params string[] names)
 	{
 		var s = Add<PackedSprite>(go);
-		s.animations = names.Select(n => new UVAnimation { name = n, frameCount = frames, framerate = 10 }).ToArray();
+		s.animations = names.Select(n => new UVAnimation { name = n, frameCount = frames, framerate = 10, loop = !n.EndsWith("Landing") }).ToArray();
 		return s;
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the SpriteManager 2 plug-in's PackedSprite and SuperSprite (an asset-store sprite animation library),
 // written for this project: nothing is drawn; animations keep their frame, advanced by their framerate in scaled time.
-// The host fills the public inspector arrays (PackedSprite.animations, SuperSprite.animations).
+// The host fills the public inspector arrays (PackedSprite.animations, SuperSprite.animations); an animation with loop
+// false plays once, then the SuperSprite goes back to its default (first) animation.
 using System;
 using UnityEngine;
 
@@ -10,11 +11,13 @@ public class UVAnimation
 	public string name;
 	public int frameCount = 1;
 	public float framerate = 15;
+	public bool loop = true;
 	internal float position;
 
 	public float GetLength() => frameCount / framerate;
 	public int GetFrameCount() => frameCount;
-	public int GetCurPosition() => (int)position % frameCount;
+	public int GetCurPosition() => loop ? (int)position % frameCount : Math.Min((int)position, frameCount - 1);
+	internal bool Ended => !loop && position >= frameCount;
 }
 
 public class PackedSprite : MonoBehaviour
@@ -75,6 +78,13 @@ public class SuperSprite : MonoBehaviour
 	void Start()
 	{
 		if (!playing && animations.Length > 0) PlayAnim(0);
+	}
+
+	// An animation that does not loop goes back to the default (first) one when it ends.
+	void Update()
+	{
+		var a = GetCurAnim();
+		if (cur != 0 && a != null && a.spriteAnims.Length > 0 && a.spriteAnims[0].sprite.GetCurAnim()?.Ended == true) PlayAnim(0);
 	}
 
 	public SuperSpriteAnim GetCurAnim() => cur < animations.Length ? animations[cur] : null;

@@ -62,6 +62,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
 
+		public Component[] GetComponents(Type type) => components.FindAll(type.IsInstanceOfType).ToArray();
+
 		// A component whose class, or a base class, has that name.
 		public Component GetComponent(string type)
 		{

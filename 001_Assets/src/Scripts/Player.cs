@@ -25,7 +25,7 @@ public class Player : PlatformerController
 	public int jumpCount => jump.numberOfJumps;
 	public bool canTakedown { get => movement.canTakedown; set => movement.canTakedown = value; }
 	public GameObject takedownVictim { get => movement.takedownVictim; set => movement.takedownVictim = value; }
-	public bool turnEnabled => movement.turnEnable || otherTrack != null;
+	public bool turnEnabled => movement.turnEnable;
 	public bool isCovered => movement.isInStealth;
 	public bool canUncover => movement.isInStealth;
 	public bool inCoverPoint => movement.isInStealth;
@@ -75,6 +75,10 @@ public class Player : PlatformerController
 
 	public override void Update()
 	{
+		if (Input.GetButtonDown("Cancel") && !level.playerIsDead)
+		{
+			level.TogglePause();
+		}
 		if (curOverride != myOverride.none)
 		{
 			canControl = false;
@@ -94,7 +98,7 @@ public class Player : PlatformerController
 		{
 			trackPos = ((dynamic) myTrack).GetTAtCoords(transform.position);
 		}
-		if (canControl && (movement.isMoving || jump.jumping))
+		if (canControl && movement.isMoving)
 		{
 			justSpawned = false;
 		}
@@ -153,7 +157,6 @@ public class Player : PlatformerController
 		gotCaught = false;
 		justSpawned = true;
 		movement.isMoving = false;
-		jump.jumping = false;
 	}
 
 	public override void OnDeath()

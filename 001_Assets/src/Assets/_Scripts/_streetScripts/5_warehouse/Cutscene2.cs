@@ -71,6 +71,13 @@ public class Cutscene2 : MonoBehaviour
 		playerInfo.Add("state","Idle");
 	}
 	
+	// when player walks in, start cutscene processes
+	public virtual void OnTriggerEnter(Collider o)
+	{
+		if (!started && o.gameObject.tag == "Player")
+			StartCutscene();
+	}
+	
 	// START SCAFFOLD - when player hits trigger, start cutscene process - send plans to appropriate objects
 	public virtual void StartCutscene()
 	{
