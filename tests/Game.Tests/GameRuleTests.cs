@@ -2,14 +2,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static World;
 using S = EnemyBase.EnemyState;
 
 public class GameRuleTests
 {
-	static Player P => World.Get<Player>("Player");
-	static Redcoat R(string name) => World.Get<Redcoat>(name);
-	static LevelStateController Level => World.Get<LevelStateController>("Main Camera");
-
 	[Fact]
 	public void LoudNoiseStartlesOnlyCalmRedcoatsInRangeThenTheySearch()
 	{
@@ -24,6 +21,18 @@ public class GameRuleTests
 		Level.SpawnLoudNoise(new Vector3(-20, 0, 0), 6);
 		World.Run("frames 1\nwait 1.1");
 		Assert.Equal(S.Search, R("Redcoat").curState);
+	}
+
+	[Fact]
+	public void ARedcoatFollowsItsBehaviourSet()
+	{
+		World.Load(3);
+		World.Run("frames 2");
+		Assert.Equal(S.IdleRight, R("Redcoat").curState);
+		World.Run("wait 4.2");
+		Assert.Equal(S.PatrolLeft, R("Redcoat").curState);
+		World.Run("wait 1");
+		Assert.InRange(R("Redcoat").transform.position.x, 11, 12);
 	}
 
 	[Fact]

@@ -2,14 +2,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static World;
 using S = EnemyBase.EnemyState;
 
 public class JobTests
 {
-	static Player P => World.Get<Player>("Player");
-	static Redcoat R(string name) => World.Get<Redcoat>(name);
-	static LevelStateController Level => World.Get<LevelStateController>("Main Camera");
-	static CameraController Cam => World.Get<CameraController>("Main Camera");
 	static string Anim(string name) => World.Get<SuperSprite>(name).GetCurAnim().name;
 
 	[Fact]
@@ -182,6 +179,9 @@ public class JobTests
 		Assert.False(t0.isActive);
 		Assert.Equal(-9, P.transform.position.x, 1);
 		Assert.Equal(P.transform.position.z, P.trackPos, 3);
+		World.Run("wait 1");
+		Assert.Equal(-19, Cam.transform.position.x, 1);
+		Assert.Equal(P.transform.position.z, Cam.transform.position.z, 0);
 	}
 
 	[Fact]

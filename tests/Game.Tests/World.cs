@@ -35,6 +35,10 @@ public static class World
 	}
 
 	public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+	public static Player P => Get<Player>("Player");
+	public static Redcoat R(string name) => Get<Redcoat>(name);
+	public static LevelStateController Level => Get<LevelStateController>("Main Camera");
+	public static CameraController Cam => Get<CameraController>("Main Camera");
 
 	public static bool Played(string clip) => Log.Any(l => l.StartsWith("play " + clip + " "));
 
