@@ -17,9 +17,9 @@ public class PlatformerController : MonoBehaviour
 	[HideInInspector]
 	public AudioManager audioManager;
 
-	public PlatformerControllerMovement movement = new PlatformerControllerMovement();
+	public PlatformerControllerMovement movement;
 
-	public PlatformerControllerJumping jump = new PlatformerControllerJumping();
+	public PlatformerControllerJumping jump;
 
 	private CharacterController controller;
 
