@@ -18,6 +18,7 @@ public class JobTests
 		Assert.Contains("movie IntroMovie plays", World.Log);
 		World.Run("wait 2.6");
 		Assert.Equal(1, Application.loadedLevel);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -35,6 +36,7 @@ public class JobTests
 		Assert.NotNull(GameObject.Find("LoadingScreen"));
 		World.Run("wait 2.2");
 		Assert.Equal(2, Application.loadedLevel);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -50,6 +52,7 @@ public class JobTests
 		Assert.Equal(5, GameObject.Find("StartMenu").transform.position.z);
 		World.Run("press Cancel");
 		Assert.Equal(1.5f, GameObject.Find("StartMenu").transform.position.z);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -63,6 +66,7 @@ public class JobTests
 		Assert.StartsWith("A", Anim("Player"));
 		World.Run("press Jump\nwait 1");
 		Assert.True(World.Played("landing_ally"));
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -84,6 +88,7 @@ public class JobTests
 		World.Run("release Horizontal\nrelease Crouch\nwait 0.3\npress p\nframes 2");
 		Assert.Equal((int)myState.dead, P.curState);
 		Assert.True(Level.playerIsDead);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -113,6 +118,7 @@ public class JobTests
 		Assert.Equal((int)myState.grappling, P.curState);
 		World.Run("wait 1");
 		Assert.True(P.playerControl);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -127,6 +133,7 @@ public class JobTests
 		World.Run("press Crouch\nwait 0.8");
 		Assert.False(P.isHanging);
 		Assert.InRange(P.transform.position.y, -0.1f, 0.1f);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -144,6 +151,7 @@ public class JobTests
 		Assert.Equal(S.KO, R("Redcoat").curState);
 		Assert.True(World.Played("knockout_birds"));
 		Assert.False(Cam.stealthZoom);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -161,6 +169,7 @@ public class JobTests
 		World.Run("hold Horizontal 1\nwait 1\nrelease Horizontal");
 		Assert.True(P.transform.position.z > z + 3);
 		Assert.Equal("Long Wharf", World.Get<AIController>("Redcoat").primaryZoneName);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -182,6 +191,7 @@ public class JobTests
 		World.Run("wait 1");
 		Assert.Equal(-19, Cam.transform.position.x, 1);
 		Assert.Equal(P.transform.position.z, Cam.transform.position.z, 0);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -195,6 +205,7 @@ public class JobTests
 		Assert.True(World.Played("enemypunch_a") || World.Played("enemypunch_b"));
 		Assert.True(Level.playerIsDead);
 		Assert.Equal(S.Frozen, R("Redcoat00").curState);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -215,6 +226,7 @@ public class JobTests
 		Assert.Equal(0, P.transform.position.x, 1);
 		Assert.NotEqual(S.Frozen, R("Redcoat").curState);
 		Assert.False(GameObject.Find("LoadingScreen") != null);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -229,6 +241,7 @@ public class JobTests
 		Assert.Equal(x, R("Redcoat").transform.position);
 		World.Run("press Cancel\npress p\nwait 2.5\npress Cancel");
 		Assert.Equal(new[] { 3, 0 }, World.Levels.Take(2));
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -251,6 +264,7 @@ public class JobTests
 		World.Run("wait 4");
 		Assert.False(Level.cutscene);
 		Assert.True(P.transform.position.z > 12);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -280,6 +294,7 @@ public class JobTests
 		Assert.Contains(Host.Drawn, d => d.StartsWith("Label text_crawl"));
 		World.Run("release Horizontal\nrelease Crouch\npress u");
 		Assert.DoesNotContain(Host.Drawn, d => d.StartsWith("Label"));
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -294,6 +309,7 @@ public class JobTests
 		World.Load(1);
 		World.Run("wait 0.1");
 		Assert.Contains(World.Log, l => l.StartsWith("play music_main on Music"));
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -308,6 +324,7 @@ public class JobTests
 		Assert.Equal(8, a.animLength);
 		var r = World.Get<AnimationController>("Redcoat");
 		Assert.Equal(r.anim.ToList().IndexOf("Kick"), r.SetAnim("Kick"));
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -322,6 +339,7 @@ public class JobTests
 		Assert.True(light.enabled);
 		Assert.True(World.Played("torch_off"));
 		Assert.NotEqual(1, light.intensity);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -339,6 +357,7 @@ public class JobTests
 		World.Load(5);
 		World.Run("press return");
 		Assert.Equal(new[] { 5, 0 }, World.Levels);
+		Assert.Empty(World.Exceptions);
 	}
 
 	[Fact]
@@ -358,5 +377,6 @@ public class JobTests
 		P.movement.canHoldup = true;
 		World.Run("press Action");
 		Assert.Equal("Startled", World.Get<PackedSprite>("HeldUpRedcoat").GetCurAnim().name);
+		Assert.Empty(World.Exceptions);
 	}
 }
