@@ -72,12 +72,14 @@ namespace UnityEngine
 		internal static void Triggers()
 		{
 			var cols = Active();
+			var bodies = cols.ConvertAll(c => c.Body());
+			var boxes = cols.ConvertAll(c => c.Bounds());
 			var now = new List<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					if (!a.isTrigger && !b.isTrigger || ReferenceEquals(a.Body(), b.Body()) || !Overlap(a.Bounds(), b.Bounds())) continue;
+					if (!a.isTrigger && !b.isTrigger || ReferenceEquals(bodies[i], bodies[j]) || !Overlap(boxes[i], boxes[j])) continue;
 					now.Add(a.id < b.id ? (a, b) : (b, a));
 				}
 			var was = new HashSet<(Collider, Collider)>(prev);
