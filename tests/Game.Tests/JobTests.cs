@@ -104,14 +104,13 @@ public class JobTests
 			Assert.True(P.playerControl);
 		}
 		World.Load(3, 2);
-		R("Redcoat").inSlamRange = true;
-		World.Run("frames 5\nhold Jump\nwait 0.3\npress Action\nrelease Jump\nframes 3");
+		World.Run("hold Horizontal 1\nwait 1.8\nrelease Horizontal\nhold Jump\nwait 0.3\npress Action\nrelease Jump\nframes 3");
 		Assert.Equal((int)myState.slamming, P.curState);
 		World.Run("frames 20");
 		Assert.Equal(1, iTween.Count(GameObject.Find("Main Camera")));
 		Assert.Contains(R("Redcoat").curState, new[] { S.Knockdown, S.KO });
 		Assert.NotEqual(S.Knockdown, R("Redcoat00").curState);
-		World.Run("wait 1.5");
+		World.Run("wait 0.4");
 		Assert.True(P.playerControl);
 		World.Load(3, 3);
 		World.Run("frames 5\npress Action\nframes 10");

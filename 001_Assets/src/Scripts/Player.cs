@@ -193,10 +193,15 @@ public class Player : PlatformerController
 
 	public virtual void StartHanging(GameObject hanger) => StartHanging(hanger.transform.position.y, transform.Find("HangingTrigger").position.y);
 
-	public virtual void GetFrontHitboxTarget(Component r) => frontHitboxTarget = (Redcoat) r;
+	public virtual void GetFrontHitboxTarget(Component r)
+	{
+		frontHitboxTarget = (Redcoat) r;
+		frontHitboxTarget.inSlamRange = true;
+	}
 
 	public virtual void RemoveFrontHitboxTarget(Component r)
 	{
+		((Redcoat) r).inSlamRange = false;
 		if (frontHitboxTarget == r)
 		{
 			frontHitboxTarget = null;
