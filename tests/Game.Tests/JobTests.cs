@@ -103,6 +103,14 @@ public class JobTests
 			World.Run("release Crouch\nwait 1");
 			Assert.True(P.playerControl);
 		}
+		World.Load(3, 1);
+		World.Run("hold Horizontal 1\nwait 0.5\npress Action\nframes 3");
+		Assert.Equal("ARun", Anim("Player"));
+		World.Run("wait 1.5\npress Action\nframes 3");
+		Assert.Equal("ASlide", Anim("Player"));
+		Assert.False(P.playerControl);
+		World.Run("release Horizontal\nwait 1");
+		Assert.True(P.playerControl);
 		World.Load(3, 2);
 		World.Run("hold Horizontal 1\nwait 1.8\nrelease Horizontal\nhold Jump\nwait 0.3\npress Action\nrelease Jump\nframes 3");
 		Assert.Equal((int)myState.slamming, P.curState);

@@ -971,7 +971,7 @@ public class PlatformerController : MonoBehaviour
 
 		movement.collisionFlags = controller.Move(currentMovementOffset);
 
-		if (movement.collisionFlags != CollisionFlags.None)
+		if ((movement.collisionFlags & CollisionFlags.Sides) != 0)
 		{
 			movement.accel = 0.8f;
 		}
