@@ -70,7 +70,7 @@ public static class Scenes
 		Music();
 	}
 
-	// 2: the kept CharacterID; a Player made before charaSelectScript, whose field initializer finds it.
+	// 2: the kept CharacterID; the Player whose characterID charaSelectScript sets.
 	static void CharacterSelect()
 	{
 		Add<charaSelectID>(Obj("CharacterID"));

@@ -43,7 +43,10 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.type) == null) AddComponent(r.type);
-			var c = (Component)Activator.CreateInstance(type, true);
+			Component c;
+			constructing = true; // as in Unity, a script's constructor and field initializers may not search the scene
+			try { c = (Component)Activator.CreateInstance(type, true); }
+			finally { constructing = false; }
 			c.gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb) { MonoBehaviour.Defaults(mb, 0); Host.Added(mb); }
@@ -94,8 +97,11 @@ namespace UnityEngine
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
+		static bool constructing;
+
 		public static GameObject Find(string name)
 		{
+			if (constructing) throw new InvalidOperationException("Find is not allowed to be called from a MonoBehaviour constructor");
 			foreach (var go in Host.scene) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}

@@ -53,6 +53,19 @@ public class GameRuleTests
 	}
 
 	[Fact]
+	public void AStunnedRedcoatSearchesThenGoesBackToWhereItWasStunned()
+	{
+		World.Load(3);
+		World.Run("frames 2");
+		R("Redcoat").GetStunned();
+		World.Run("frames 2");
+		Assert.Equal(S.Stunned, R("Redcoat").curState);
+		World.Run("wait 3");
+		Assert.Equal(13, R("Redcoat").transform.position.x, 1);
+		Assert.NotEqual(S.Retreat, R("Redcoat").curState);
+	}
+
+	[Fact]
 	public void AJustSpawnedPlayerIsNotSeenUntilItMoves()
 	{
 		World.Load(3);
@@ -82,6 +95,11 @@ public class GameRuleTests
 		Assert.True(c1.GetComponent<Collider>().enabled);
 		Assert.Equal(0, P.transform.position.x, 1);
 		Assert.True(P.justSpawned);
+		R("Redcoat00").idleBehaviorSet[0] = S.IdleRight; // not in IdleLeft, the replay waits DelayInSeconds (the first play had zeroed it)
+		World.Run("hold Horizontal -1\nwait 1\nrelease Horizontal\nwait 5");
+		Assert.True(Level.cutscene);
+		World.Run("wait 4");
+		Assert.False(Level.cutscene);
 		Level.EnterCheckpoint(new Vector3(-6, 0, 0));
 		World.Run("press p\nwait 2.5\npress Jump");
 		Assert.Equal(-6, P.transform.position.x, 1);

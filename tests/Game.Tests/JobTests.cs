@@ -59,7 +59,7 @@ public class JobTests
 	public void J03_TheChosenCharacterReachesThePlayerInTheWarehouse()
 	{
 		World.Load(2);
-		World.Run("press Horizontal\npress return");
+		World.Run("hold Horizontal\nframes 5\nrelease Horizontal\npress return");
 		Assert.Equal(3, Application.loadedLevel);
 		World.Run("frames 2");
 		Assert.Equal(1, P.characterID);
@@ -140,6 +140,9 @@ public class JobTests
 		World.Run("press Crouch\nwait 0.8");
 		Assert.False(P.isHanging);
 		Assert.InRange(P.transform.position.y, -0.1f, 0.1f);
+		World.Load(3, 3);
+		World.Run("hold Horizontal 1\nwait 1.2\nrelease Horizontal\nhold Jump\nwait 0.3\nrelease Jump\nwait 0.5\npress Action\nframes 3");
+		Assert.True(P.isHanging); // Sarah's Action with no redcoat below takes nobody down
 		Assert.Empty(World.Exceptions);
 	}
 
@@ -286,6 +289,10 @@ public class JobTests
 		World.Run("hold Horizontal -1\nwait 1.2\nrelease Horizontal");
 		Assert.Null(GameObject.Find("wall"));
 		Assert.NotNull(GameObject.Find("LOLredcoatKillah"));
+		World.Load(3);
+		GameObject.Find("MusicAudioManager").active = false; // with no music, the end loads the next level at once
+		World.Run("hold Horizontal -1\nwait 5.8\nrelease Horizontal\npress Interact\nhold Horizontal 1\nwait 6\nrelease Horizontal\npress Interact\nhold Horizontal 1\nwait 5.5\nrelease Horizontal\nframes 2");
+		Assert.Equal(4, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -312,7 +319,7 @@ public class JobTests
 		Assert.True(World.Played("landing_doug"));
 		Assert.False(World.Played("landing_joseph"));
 		World.Run("press o");
-		Assert.True(World.Played("torch_on"));
+		Assert.True(World.Played("torch_off"));
 		World.Load(1);
 		World.Run("wait 0.1");
 		Assert.Contains(World.Log, l => l.StartsWith("play music_main on Music"));
@@ -341,10 +348,10 @@ public class JobTests
 		var light = World.Get<Light>("Candle");
 		World.Run("press o");
 		Assert.False(light.enabled);
-		Assert.True(World.Played("torch_on"));
+		Assert.True(World.Played("torch_off"));
 		World.Run("press o\nwait 1");
 		Assert.True(light.enabled);
-		Assert.True(World.Played("torch_off"));
+		Assert.True(World.Played("torch_on"));
 		Assert.NotEqual(1, light.intensity);
 		Assert.Empty(World.Exceptions);
 	}

@@ -26,11 +26,11 @@ public class PlayerStateTests
 
 	[Theory]
 	[InlineData(4, 5, 0, 5)]
-	[InlineData(4, -3, 2, 1)]
+	[InlineData(4, -3, 2, 0)]
 	[InlineData(4, -1, 0, 0)]
 	[InlineData(0, 5, 2, 2)]
 	[InlineData(10, 5, 2, 2)]
-	public void UpdateInventoryAddsTheCountRemovesOneNeverBelowZeroAndIgnoresInvalidCodes(int item, int inc, int had, int has)
+	public void UpdateInventoryAddsOrRemovesTheCountNeverBelowZeroAndIgnoresInvalidCodes(int item, int inc, int had, int has)
 	{
 		var p = new PlayerState();
 		p.inv[4] = had;
@@ -77,7 +77,7 @@ public class PlayerStateTests
 	}
 
 	// t grows by one a unit along forwardDir; ToTrack keeps the height and the t and lies on the track's line through its
-	// origin; GetCoordsAtT inverts GetTAtCoords there; the camera moves along forwardDir with t.
+	// origin (moved off the scene's, so the depth must follow it); GetCoordsAtT inverts GetTAtCoords there; the camera moves along forwardDir with t.
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
@@ -92,6 +92,7 @@ public class PlayerStateTests
 	{
 		World.Load(3);
 		var t = Track(n);
+		t.trackOrigin += new Vector3(0, 0, 2);
 		Vector3 f = t.GetForwardDir(), o = t.trackOrigin, p = o + new Vector3(3, 1.5f, 4);
 		float at = t.GetTAtCoords(p);
 		Assert.Equal(1, (float)t.GetTAtCoords(p + f) - at, 4);
@@ -157,5 +158,9 @@ public class PlayerStateTests
 		t.Unregister(a);
 		Assert.Equal(1 / 50f, Depth(b));
 		Assert.Equal(1, (int)t.characters.length);
+		b.name = a.name; // redcoats share one object name: only the one leaving goes
+		t.Register(a);
+		t.Unregister(a);
+		Assert.Same(b, t.characters[0]);
 	}
 }

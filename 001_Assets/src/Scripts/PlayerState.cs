@@ -53,7 +53,7 @@ public class PlayerState
 			if (inc > 0)
 				inv[i] += inc;
 			else if (inc < 0 && inv[i] > 0)
-				inv[i] -= 1;
+				inv[i] = Mathf.Max(inv[i] + inc, 0);
 		} else {
 			System.Console.WriteLine("Error: invalid item code. Item not added to inventory.");
 		}

@@ -19,7 +19,7 @@ public class XAxisTrack2 : MonoBehaviour{
 	public virtual float GetZoomAtT(float t){ return zoom; }
 	public virtual int GetTrackID(){ return trackID; }
 	public virtual float GetTAtCoords(Vector3 a){ return a.x; }
-	public virtual Vector3 GetCoordsAtT(float t){ return new Vector3(t, 0, 0); }
+	public virtual Vector3 GetCoordsAtT(float t){ return new Vector3(t, 0, trackOrigin.z); }
 	public virtual Vector3 ToTrack(Vector3 a){ return Vector3.Scale(GetCoordsAtT(GetTAtCoords(a)), new Vector3(1, 0, 1))+new Vector3(0, a.y, 0); }
 	public virtual Vector3 GetCamCoordsAtT(float t){ return new Vector3(t, 0, 0)+camTrackOrigin; }
 

@@ -108,8 +108,8 @@ public class ZAxisTrack2 : MonoBehaviour{
 		}
 		else if(g.tag=="Redcoat"){
 			for(var i=0; i<characters.length; i++)
-				if(g.name==((GameObject)characters[i]).name)
-					characters.RemoveAt(i);
+				if(g==(GameObject)characters[i])
+					characters.RemoveAt(i--);
 			for(var i=0; i<characters.length; i++)
 				UnityRuntimeServices.Invoke(((GameObject)characters[i]).GetComponent("Redcoat"), "SetDepth", new object[]{(i+1)/50f}, typeof(MonoBehaviour));
 		}

@@ -24,14 +24,14 @@ public class CandleController : MonoBehaviour
                 if (l.enabled)
                 {
                     if (audioManager != null){
-						audioManager.PlaySoundEffect(SFXKey.TorchToggleOn);
+						audioManager.PlaySoundEffect(SFXKey.TorchToggleOff);
 					}
                     l.enabled = false;
                 }
                 else
                 {
                     if (audioManager != null){
-						audioManager.PlaySoundEffect(SFXKey.TorchToggleOff);
+						audioManager.PlaySoundEffect(SFXKey.TorchToggleOn);
 					}
                     StartCoroutine(EnableLightAfterDelay(0.5f));
                 }

@@ -731,7 +731,7 @@ public class PlatformerController : MonoBehaviour
 							}
 							break;
 						case 3:
-							if (movement.isHanging) PerformInvTakedown();
+							if (movement.isHanging) { if (movement.takedownVictim != null) PerformInvTakedown(); }
 							else if (canControl)
 							{
 								PerformGrapple();
@@ -788,7 +788,7 @@ public class PlatformerController : MonoBehaviour
 					SetControllerSize(false);
 					movement.isCrouching = false;
 					movement.isCrawling = false;
-					playerSpeed /= movement.crawlSpeed;
+					playerSpeed *= movement.runSpeed;
 
 					if (movement.isMoving)
 					{
@@ -952,7 +952,7 @@ public class PlatformerController : MonoBehaviour
 
 		if (theAnim != string.Empty)
 		{
-			if (sprite.GetCurAnim().name != (string.IsNullOrEmpty("JLanding") ? (string.IsNullOrEmpty("ALanding") ? (string.IsNullOrEmpty("DLanding") ? "SLanding" : "DLanding") : "ALanding") : "JLanding"))
+			if (sprite.GetCurAnim().name != (characterID != 0 ? (characterID != 1 ? (characterID != 2 ? "SLanding" : "DLanding") : "ALanding") : "JLanding"))
 			{
 				SetAnim(theAnim);
 			}

@@ -59,7 +59,7 @@ public class XAxisTrack : MonoBehaviour
 
 	public virtual Vector3 GetCoordsAtT(float t)
 	{
-		return new Vector3(t, (Single)0, (Single)0);
+		return new Vector3(t, (Single)0, trackOrigin.z);
 	}
 
 	public virtual Vector3 ToTrack(Vector3 a)
@@ -183,9 +183,9 @@ public class XAxisTrack : MonoBehaviour
 				int i = 0;
 				for (; i < characters.length; i++)
 				{
-					if (RuntimeServices.EqualityOperator(g.name, UnityRuntimeServices.GetProperty(characters[i], "name")))
+					if (RuntimeServices.EqualityOperator(g, characters[i]))
 					{
-						characters.RemoveAt(i);
+						characters.RemoveAt(i--);
 					}
 				}
 				i = 0;

@@ -49,7 +49,7 @@ public class ZAxisTrack : MonoBehaviour
 
 	public virtual float GetTAtCoords(Vector3 a)
 	{
-		return a.z;
+		return a.z - trackOrigin.z;
 	}
 
 	public virtual Vector3 GetCoordsAtT(float t)
@@ -182,9 +182,9 @@ public class ZAxisTrack : MonoBehaviour
 				int i = 0;
 				for (; i < characters.length; i++)
 				{
-					if (RuntimeServices.EqualityOperator(g.name, UnityRuntimeServices.GetProperty(characters[i], "name")))
+					if (RuntimeServices.EqualityOperator(g, characters[i]))
 					{
-						characters.RemoveAt(i);
+						characters.RemoveAt(i--);
 					}
 				}
 				i = 0;

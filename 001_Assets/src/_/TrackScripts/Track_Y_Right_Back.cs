@@ -240,9 +240,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 				int i = 0;
 				for (; i < characters.length; i++)
 				{
-					if (RuntimeServices.EqualityOperator(g.name, UnityRuntimeServices.GetProperty(characters[i], "name")))
+					if (RuntimeServices.EqualityOperator(g, characters[i]))
 					{
-						characters.RemoveAt(i);
+						characters.RemoveAt(i--);
 					}
 				}
 				i = 0;

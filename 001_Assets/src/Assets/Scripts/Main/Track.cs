@@ -46,7 +46,7 @@ public class TrackSection : MonoBehaviour {
 	}
 	
 	public virtual Vector3 GetCoordsAtT (float t) {
-		return new Vector3(t, 0, 0);
+		return new Vector3(t, 0, trackOrigin.z);
 	}
 	
 	public virtual Vector3 ToTrack (Vector3 coords) {
@@ -119,8 +119,8 @@ public class TrackSection : MonoBehaviour {
 			OnDeactivation();
 		else if(character.tag == "Redcoat")	{
 			for(int i=0; i<characters.length; i++) {
-				if(character.name == ((GameObject)characters[i]).name)
-					characters.RemoveAt(i);
+				if(character == (GameObject)characters[i])
+					characters.RemoveAt(i--);
 			}
 			
 			for(int j=0; j<characters.length; j++) {

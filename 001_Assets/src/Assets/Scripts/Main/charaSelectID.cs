@@ -12,9 +12,9 @@ public class charaSelectID : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		if(Input.GetAxisRaw("Horizontal") < 0 && characterID > 0)
+		if(Input.GetButtonDown("Horizontal") && Input.GetAxisRaw("Horizontal") < 0 && characterID > 0)
 			characterID--;
-		else if(Input.GetAxisRaw("Horizontal") > 0 && characterID < 2)
+		else if(Input.GetButtonDown("Horizontal") && Input.GetAxisRaw("Horizontal") > 0 && characterID < 2)
 			characterID++;
 	}
 	

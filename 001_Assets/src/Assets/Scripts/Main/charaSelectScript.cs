@@ -5,10 +5,11 @@ using UnityEngine;
 public class charaSelectScript : MonoBehaviour {
 
 	int i;
-	public Component platformerController = GameObject.Find("Player").GetComponent("PlatformerController");
+	public Component platformerController;
 	
 	public virtual void Awake () {
 		i = 0;
+		platformerController = GameObject.Find("Player").GetComponent("PlatformerController");
 	}
 
 	public virtual void Update () {

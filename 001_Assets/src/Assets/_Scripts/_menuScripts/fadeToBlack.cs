@@ -5,6 +5,11 @@ public class fadeToBlack : MonoBehaviour {
 	public float fadeTime; //Higher is slower
 	public float alpha = 1.0f;
 	public int drawDepth = -1000;
+	float start; // when this scene's fade began
+	
+	public virtual void Start(){
+		start = Time.realtimeSinceStartup;
+	}
 	
 	public virtual void OnGUI(){
 		float tempAlpha = alpha;
@@ -16,13 +21,13 @@ public class fadeToBlack : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		if(Time.realtimeSinceStartup<fadeTime)
+		if(Time.realtimeSinceStartup-start<fadeTime)
 		alpha-=Time.deltaTime/fadeTime;
 		
-		if(Time.realtimeSinceStartup>fadeTime*2)
+		if(Time.realtimeSinceStartup-start>fadeTime*2)
 			alpha+=Time.deltaTime/fadeTime;
 		
-		if(Time.realtimeSinceStartup>fadeTime*3)
+		if(Time.realtimeSinceStartup-start>fadeTime*3)
 			Application.LoadLevel(1);
         
 	}

@@ -1586,6 +1586,11 @@ public class Redcoat : EnemyBase
     
     public override void GetStunned()
     {
+        if (RuntimeServices.EqualityOperator(eventOriginTrack, null))
+        {
+            eventOriginTrack = myTrack;
+            eventOriginPos = trackPos;
+        }
         curOverride = Redcoat.AIOverride.Stunned;
         UnityRuntimeServices.Invoke(pt, "Deactivate", new object[0], typeof(MonoBehaviour));
     }

@@ -31,6 +31,7 @@ public class Cutscene1 : MonoBehaviour
 	private LevelStateController level;
 	private Camera c;
 	private Player p;
+	private float baseDur, baseDelay; // dur and DelayInSeconds as set in the editor, back at each respawn
 	
 	// Use this for initialization
 	 public virtual void Awake () 
@@ -44,6 +45,8 @@ public class Cutscene1 : MonoBehaviour
 		actorInfo = new Array();
 		
 		actorCueCount = new float[actors.Length];
+		baseDur = dur;
+		baseDelay = DelayInSeconds;
 	}
 	
 	// Use this for initialization
@@ -260,6 +263,8 @@ public class Cutscene1 : MonoBehaviour
 		gameObject.GetComponent<Collider>().enabled = true; // disabled when cutscene finishes
 		started = false;
 		finished = false;
+		dur = baseDur;
+		DelayInSeconds = baseDelay;
 		cameraCueCount = 0;
 		playerCueCount = 0;
 		for (var i = 0; i < actorCueCount.Length; i++)

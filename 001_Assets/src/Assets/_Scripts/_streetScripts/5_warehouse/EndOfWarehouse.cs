@@ -13,7 +13,7 @@ public class EndOfWarehouse : MonoBehaviour
 			// STOP BACKGROUND MUSIC
 			{
 				GameObject musicObject = GameObject.Find("MusicAudioManager");
-            	ContinuousAudioManager musicMgr = (ContinuousAudioManager)musicObject.gameObject.GetComponentInChildren(typeof(ContinuousAudioManager));
+            	ContinuousAudioManager musicMgr = (ContinuousAudioManager)musicObject?.gameObject.GetComponentInChildren(typeof(ContinuousAudioManager));
 
             	if(musicMgr!= null)
 				{

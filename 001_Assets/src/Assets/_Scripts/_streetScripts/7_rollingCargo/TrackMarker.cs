@@ -47,7 +47,7 @@ public class TrackMarker : MonoBehaviour
 	
 	public virtual Vector3 GetCoordsAtT(float t)
 	{
-		return new Vector3(t,0, 0);
+		return new Vector3(t,0, trackOrigin.z);
 	}
 	
 	public virtual Vector3 ToTrack(Vector3 a)

@@ -38,7 +38,7 @@ public class TrackSwitch : MonoBehaviour
 	
 	public virtual float GetTAtCoords(Vector3 a) 
 	{
-		return a.z + trackOrigin.z;
+		return a.z - trackOrigin.z;
 	}
 	
 	public virtual Vector3 GetCoordsAtT(float t)
@@ -133,8 +133,8 @@ public class TrackSwitch : MonoBehaviour
 		{
 			for (var i = 0; i < characters.length; i++)
 			{
-				if (g.name == ((GameObject)characters[i]).name)
-					characters.RemoveAt(i);
+				if (g == (GameObject)characters[i])
+					characters.RemoveAt(i--);
 			}
 			
 			for (var i = 0; i < characters.length; i++)

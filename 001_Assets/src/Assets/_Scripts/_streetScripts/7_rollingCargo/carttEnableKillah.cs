@@ -4,6 +4,7 @@ public class carttEnableKillah : MonoBehaviour {
 	
 	public virtual void OnTriggerEnter(Collider other) {
 		transform.parent.transform.Find("LOLredcoatKillah").gameObject.active = true;
-		GameObject.Find("wall").gameObject.active = false;
+		GameObject wall = GameObject.Find("wall");
+		if (wall != null) wall.active = false;
 	}
 }
