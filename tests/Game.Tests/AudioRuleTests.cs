@@ -123,6 +123,7 @@ public class AudioRuleTests
 	}
 
 	// Each record names its actor in localDirectory; every volume is 0.5 but the Alteration's 0.9 (default: 0.7, none).
+	// An alteration changes a copy: the records and the default stay as they were.
 	[Theory]
 	[InlineData(SFXActorType.CHARACTERS, SFXActor.JOSEPH, SFXKey.landing, "J", 0.5f)]
 	[InlineData(SFXActorType.CHARACTERS, SFXActor.JOSEPH, SFXKey.Graving, "P", 0.5f)]
@@ -132,6 +133,7 @@ public class AudioRuleTests
 	[InlineData(SFXActorType.CHARACTERS, SFXActor.JOSEPH, SFXKey.KnockoutBirds, "P", 0.9f)]
 	[InlineData(SFXActorType.OBJECTS, SFXActor.NON_PLAYER_CHARACTER, SFXKey.TorchToggleOn, "D", 0.5f)]
 	[InlineData(SFXActorType.OBJECTS, SFXActor.NON_PLAYER_CHARACTER, SFXKey.TorchToggleOff, "N", 0.5f)]
+	[InlineData(SFXActorType.OBJECTS, SFXActor.NON_PLAYER_CHARACTER, SFXKey.Graving, null, 0.9f)]
 	public void ConfigurationFallsBackFromTheActorToItsParentsAndAppliesAlterations(SFXActorType type, SFXActor actor, SFXKey key, string dir, float volume)
 	{
 		Fresh();
@@ -139,9 +141,12 @@ public class AudioRuleTests
 			"<Actor type='CHARACTERS' name='PLAYER_CHARACTER'><SFX key='Graving' localDirectory='P' volume='0.5'/><SFX key='KnockoutBirds' localDirectory='P' volume='0.5'/></Actor>" +
 			"<Actor type='CHARACTERS' name='JOSEPH'><SFX key='landing' localDirectory='J' volume='0.5'/><SFX key='KnockoutBirds' class='Alteration' volume='0.9'/></Actor>" +
 			"<Actor type='OBJECTS' name='DEFAULT_OBJECT'><SFX key='TorchToggleOn' localDirectory='D' volume='0.5'/></Actor>" +
-			"<Actor type='OBJECTS' name='NON_PLAYER_CHARACTER'><SFX key='TorchToggleOff' localDirectory='N' volume='0.5'/></Actor>");
-		var c = new AudioConfiguration(type, actor, file).GetSFXConfiguration(type, actor, key);
+			"<Actor type='OBJECTS' name='NON_PLAYER_CHARACTER'><SFX key='TorchToggleOff' localDirectory='N' volume='0.5'/><SFX key='Graving' class='Alteration' volume='0.9'/></Actor>");
+		var conf = new AudioConfiguration(type, actor, file);
+		var c = conf.GetSFXConfiguration(type, actor, key);
 		Assert.Equal((dir, volume), (c.LocalDirectory, c.Volume));
+		Assert.All(conf.ConfigurationBags.Values.SelectMany(b => b.Values), r => Assert.Equal(r.SoundEffectObjectClass == SFXObjectClass.Alteration ? 0.9f : 0.5f, r.Volume));
+		Assert.Equal(0.7f, conf.GetSFXConfiguration(SFXActorType.CHARACTERS, SFXActor.CHARACTER, SFXKey.UNKNOWN).Volume);
 	}
 
 	// Levels 1..3 are the clips of KnockbackA, KnockoutBirds, EnemyPunch/A; criteria 5 and 15; the Redcoat is `distance` from the Player.
@@ -263,6 +268,19 @@ public class AudioRuleTests
 		Assert.False(source.isPlaying);
 		Assert.Equal(2, Plays.Count);
 		Assert.False(World.Played("alarm_follicorn") || World.Played("music_main"));
+	}
+
+	[Fact]
+	public void ALoopWithoutAFadeStopsAtOnceAndAnObjectParameterHasAValue()
+	{
+		Fresh();
+		var m = Manager<AudioManager>(Config("NoFade", "<Actor type='MUSIC' name='DEFAULT_OBJECT'><SFX key='MusicTrack_Main' class='ContinuousSoundEffect' localDirectory='MusicTrack_Main'><Continuous playMode='LOOP'/></SFX></Actor>"), SFXActorType.MUSIC, SFXActor.DEFAULT_OBJECT);
+		m.PlaySoundEffect(SFXKey.MusicTrack_Main);
+		var source = (AudioSource)m.gameObject.GetComponents(typeof(AudioSource))[m.SoundEffects[SFXKey.MusicTrack_Main].CurrentAudioSource - 1];
+		Assert.True(source.isPlaying && source.loop);
+		m.StopSoundEffect(SFXKey.MusicTrack_Main);
+		Assert.False(source.isPlaying);
+		Assert.Null(new SoundEffectParameter<object>(SFXParameterKey.TRIGGER, true).ParamValue);
 	}
 
 	[Fact]

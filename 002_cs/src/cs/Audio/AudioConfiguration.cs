@@ -70,7 +70,7 @@ public class AudioConfiguration
 			ConfigurationBags.Add(sfxActor, confBag);
 			//Add the default:
 			confBag = SFXConfigXMLProvider.LoadAudioConfiguration(sfxActorType, SFXActor.DEFAULT_OBJECT, xml);
-			ConfigurationBags.Add(SFXActor.DEFAULT_OBJECT, confBag);
+			ConfigurationBags[SFXActor.DEFAULT_OBJECT] = confBag;
 			break;
 		case SFXActorType.GAME:
 			confBag = SFXConfigXMLProvider.LoadAudioConfiguration(sfxActorType, sfxActor, xml);
@@ -138,15 +138,19 @@ public class AudioConfiguration
 				}
 				break;
 			case SFXActorType.OBJECTS:
-				sfxConf = GetSFXConfiguration(sfxActorType, SFXActor.DEFAULT_OBJECT, sfxKey);
+				sfxConf = sfxActor == SFXActor.DEFAULT_OBJECT ? this.defaultConfiguration : GetSFXConfiguration(sfxActorType, SFXActor.DEFAULT_OBJECT, sfxKey);
+			break;
+			default:
+				sfxConf = this.defaultConfiguration;
 			break;
 			}
 		}
 		
 		//Some of the actor configurations are relative (in this case dynamic audio source info), so the altered config
-		//will retain items that were defined for the root being altered:
+		//will retain items that were defined for the root being altered (on a copy, so the root itself stays as it is):
 		if (alteredConfig != null)
 		{
+			sfxConf = sfxConf.Clone();
 			sfxConf.StaticPitchMultiplerMax = alteredConfig.StaticPitchMultiplerMax;
 			sfxConf.StaticPitchMultiplierMin = alteredConfig.StaticPitchMultiplierMin;
 			sfxConf.RandomPitchOffset = alteredConfig.RandomPitchOffset;

@@ -95,7 +95,7 @@ public class DialogSoundEffect : SoundEffect
 					}
 					
 					//need to check if we determined in loop that SAYing is allowed (ignoring any other restrictions):
-					if (timesOccursInRestrictionPeriod > 1 || saidInRestrictedRange == true)
+					if (timesOccursInRestrictionPeriod > _appliesToOccurenceNumber || saidInRestrictedRange == true)
 					{//Did not pass restrictions:
 						passed = false;
 					}
@@ -108,7 +108,7 @@ public class DialogSoundEffect : SoundEffect
 						{
 							if (et.ElapsedTimeLevel >= elapsedTimeSinceMostRecent)
 							{
-								int chanceRoll = UnityEngine.Random.Range(1, 100);
+								int chanceRoll = UnityEngine.Random.Range(1, 101);
 								//ignore the passed result if it is true. otherwise, pass the result of the chance roll:
 								if (chanceRoll > et.ReoccurPercent)
 								{//Did not pass restrictions:

@@ -41,6 +41,11 @@ public class SFXConfiguration
 		this.SFXActor = sfxActor;
 	}
 	
+	public SFXConfiguration Clone()
+	{
+		return (SFXConfiguration)MemberwiseClone();
+	}
+	
 	private void Init()
 	{
 		this.SFXActor = SFXActor.CHARACTER;

@@ -30,6 +30,14 @@ public static class SoundEffectParameterProvider
 		}
 	}
 	
+	public static void AssignUpdateDelegateMethod(SoundEffectParameter<object> p)
+	{
+		if (p != null)
+		{
+			p.GetParamValue = Default<object>;
+		}
+	}
+	
 	public static void AssignUpdateDelegateMethod(SoundEffectParameter<string> p)
 	{
 		if (p != null)

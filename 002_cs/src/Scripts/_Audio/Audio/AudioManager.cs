@@ -183,6 +183,10 @@ public class AudioManager : MonoBehaviour
         {
             sfx.Fader.FadeOut(_audioSources[sfx.CurrentAudioSource - 1]);
         }
+        else if (sfx != null && sfx.CurrentAudioSource > 0)
+        {
+            StopAudioSource(sfx);
+        }
         if (_activeContinuousSoundEffects.ContainsKey(sfxKey) && blnDeactivateListening)
         {
             DectivateListeningForSoundEffect(sfxKey);
@@ -460,7 +464,7 @@ public class AudioManager : MonoBehaviour
         float increase = offset / 10f;
         float actual_increase = 1 + increase;//units added per unit of increase
 
-        float retval = current_bus_volume * actual_increase;
+        float retval = volume * actual_increase;
 
         if (retval > 1f) 
         {

@@ -221,7 +221,7 @@ public sealed class SoundEffectFactory  {
     /// <param name="audioProvider">The AudioProvider Instance</param>
     private static SoundEffect[] MakeSubSoundEffectsObject(SFXConfiguration cfg, ref string parentinstanceRandFolderSuffix, AudioProvider audioProvider) {
 
-        SoundEffect[] sfxCollection = null;
+        SoundEffect[] sfxCollection = new SoundEffect[0];
 
         if(cfg.Subdirectories != null && cfg.Subdirectories.Length > 0) {
 

@@ -11,7 +11,7 @@ public class AlternatingSoundEffect : SoundEffectWithRandomOccurences
         : base(sfxKey, string.Empty, string.Empty, sfxRandomOccurences) {
         _alternatingSoundEffects = alternatingSoundEffects;
         _numberAlternations = alternatingSoundEffects.Length;
-        _alternatingPosition = 0;
+        _alternatingPosition = -1;
     }
 
     #region overrides
@@ -59,7 +59,7 @@ public class AlternatingSoundEffect : SoundEffectWithRandomOccurences
     }
 
     public void ResetAlternationPosition() {
-        _alternatingPosition = 0;
+        _alternatingPosition = -1;
     }
 
     protected override void SetNumbReqdAudioSources() {

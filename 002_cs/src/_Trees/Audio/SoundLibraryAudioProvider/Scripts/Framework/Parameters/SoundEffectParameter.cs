@@ -97,7 +97,7 @@ public class SoundEffectParameter<T> : ISoundEffectParameter{
                 break;
             case "soundeffectparameter`1[system.object]":
 
-                SoundEffectParameterProvider.AssignUpdateDelegateMethod(this as SoundEffectParameter<int>);
+                SoundEffectParameterProvider.AssignUpdateDelegateMethod(this as SoundEffectParameter<object>);
 
                 break;
             default:

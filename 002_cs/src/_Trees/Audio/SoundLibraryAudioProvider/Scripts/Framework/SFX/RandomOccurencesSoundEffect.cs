@@ -134,7 +134,7 @@ public class RandomOcccurencesSoundEffect : SoundEffect {
                 _lastPlayed = System.DateTime.Now;
             }
             if (_freqInOccurs > 0) {
-                _randomizedOccurFrequency = Mathf.RoundToInt(Random.Range(_freqInOccurs - _randFreqOffsetFactor, _freqInOccurs + _randFreqOffsetFactor));
+                _randomizedOccurFrequency = Mathf.RoundToInt(_freqInOccurs * Random.Range(1f - _randFreqOffsetFactor, 1f + _randFreqOffsetFactor));
                 _occursSinceLastPlay = 0;
             }
         }
