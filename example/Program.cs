@@ -24,7 +24,9 @@ public static class Program
 			Scenes.Build(i);
 		};
 		Host.LoadLevel(args.Length > 0 ? int.Parse(args[0]) : 0);
-		for (string line; (line = Console.ReadLine()) != null;) Run(line);
+		for (string line; (line = Console.ReadLine()) != null;)
+			try { Run(line); }
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("bad command: " + line.Trim()); }
 	}
 
 	public static void Run(string line)
