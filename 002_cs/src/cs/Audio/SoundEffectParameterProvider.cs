@@ -30,19 +30,12 @@ public static class SoundEffectParameterProvider
 		}
 	}
 	
-	public static void AssignUpdateDelegateMethod(SoundEffectParameter<object> p)
+	// string, object and any other type: their default value
+	public static void AssignUpdateDelegateMethod<T>(SoundEffectParameter<T> p)
 	{
 		if (p != null)
 		{
-			p.GetParamValue = Default<object>;
-		}
-	}
-	
-	public static void AssignUpdateDelegateMethod(SoundEffectParameter<string> p)
-	{
-		if (p != null)
-		{
-			p.GetParamValue = Default<string>;
+			p.GetParamValue = Default<T>;
 		}
 	}
 	
