@@ -1,4 +1,4 @@
-// The audio framework's rules (002_cs/src): configuration parsing and the actor fallback, graduated levels,
+// The audio framework's rules (Audio/src): configuration parsing and the actor fallback, graduated levels,
 // alternation, random occurrences, dialog restrictions, the continuous effects' activation, cross-fade and fade-out.
 // Managers are built as a scene builds them, on the real AudioConfig.xml or on a test file beside its clips.
 using System;
