@@ -1,4 +1,4 @@
-// One test a job (shared/JOBS.md): the example's scene, the example's typed commands, the game's own result.
+// One test a job: the example's scene, the example's typed commands, the game's own result.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,7 +10,7 @@ public class JobTests
 	static string Anim(string name) => World.Get<SuperSprite>(name).GetCurAnim().name;
 
 	[Fact]
-	public void J01_IntroFadesThenLoadsTheMenuAndPlaysTheMovie()
+	public void IntroFadesThenLoadsTheMenuAndPlaysTheMovie()
 	{
 		World.Load(0);
 		World.Run("wait 0.5");
@@ -22,7 +22,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02_MenuMovesTheHighlightWithItsSoundAndStartLaunchesCharacterSelect()
+	public void MenuMovesTheHighlightWithItsSoundAndStartLaunchesCharacterSelect()
 	{
 		World.Load(1);
 		var highlight = GameObject.Find("Highlight").transform;
@@ -40,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02_IdleMenuPlaysTheTrailerAndAnyKeyStopsIt()
+	public void IdleMenuPlaysTheTrailerAndAnyKeyStopsIt()
 	{
 		World.Load(1);
 		var trailer = (MovieTexture)GameObject.Find("Trailer").renderer.material.mainTexture;
@@ -56,7 +56,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J03_TheChosenCharacterReachesThePlayerInTheWarehouse()
+	public void TheChosenCharacterReachesThePlayerInTheWarehouse()
 	{
 		World.Load(2);
 		World.Run("hold Horizontal\nframes 5\nrelease Horizontal\npress return");
@@ -70,7 +70,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J04_PlayerRunsJumpsCrouchesCrawlsAndDies()
+	public void PlayerRunsJumpsCrouchesCrawlsAndDies()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal -1\nwait 0.4");
@@ -92,7 +92,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05_EachCharacterActionRunsItsSequenceAndReturnsControl()
+	public void EachCharacterActionRunsItsSequenceAndReturnsControl()
 	{
 		foreach (var (id, state, script) in new[] { (0, myState.swiping, ""), (1, myState.kicking, "hold Crouch\nframes 3"), (2, myState.charging, "") })
 		{
@@ -129,7 +129,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06_TouchingAHangingPointGrabsItAndCrouchDrops()
+	public void TouchingAHangingPointGrabsItAndCrouchDrops()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal 1\nwait 0.5\nrelease Horizontal\nhold Jump\nwait 0.3\nrelease Jump");
@@ -147,7 +147,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_CoverBetweenTheStealthTriggersThenTakedownHoldsUpAndKnocksOut()
+	public void CoverBetweenTheStealthTriggersThenTakedownHoldsUpAndKnocksOut()
 	{
 		World.Load(3, 3);
 		World.Run("hold Horizontal 1\nwait 1.3\nrelease Horizontal\npress Interact\nwait 1");
@@ -165,7 +165,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08_EnteringAZoneTurnsAndSnapsThePlayerAndInteractChangesZone()
+	public void EnteringAZoneTurnsAndSnapsThePlayerAndInteractChangesZone()
 	{
 		World.Load(4);
 		World.Run("frames 2");
@@ -183,7 +183,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09_TracksRegisterActivateAndTurnThePlayer()
+	public void TracksRegisterActivateAndTurnThePlayer()
 	{
 		World.Load(3);
 		World.Run("frames 2");
@@ -205,7 +205,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_RedcoatSpotsChasesPunchesAndCatchesThePlayer()
+	public void RedcoatSpotsChasesPunchesAndCatchesThePlayer()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal 1\nwait 1\nrelease Horizontal\nhold Horizontal 1\nwait 0.6\nrelease Horizontal\nwait 0.2");
@@ -219,7 +219,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_DeathFadesTheCameraAndJumpRespawnsEverything()
+	public void DeathFadesTheCameraAndJumpRespawnsEverything()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal 1\nwait 1\nrelease Horizontal\npress p\nframes 2");
@@ -240,7 +240,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_CancelAfterDeathReturnsToTheMenuAndPauseFreezesTime()
+	public void CancelAfterDeathReturnsToTheMenuAndPauseFreezesTime()
 	{
 		World.Load(3);
 		World.Run("press Cancel");
@@ -255,7 +255,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_Cutscene1DirectsCameraPlayerAndActorThenGivesControlBack()
+	public void Cutscene1DirectsCameraPlayerAndActorThenGivesControlBack()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal -1\nwait 1\nrelease Horizontal\nwait 0.5");
@@ -278,7 +278,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_EndOfWarehouseWinsAndLoadsLongWharfWhoseCartRemovesTheWall()
+	public void EndOfWarehouseWinsAndLoadsLongWharfWhoseCartRemovesTheWall()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal -1\nwait 5.8\nrelease Horizontal\npress Interact\nhold Horizontal 1\nwait 6\nrelease Horizontal\npress Interact\nhold Horizontal 1\nwait 5.5\nrelease Horizontal");
@@ -296,7 +296,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_HudDrawsThePromptThatFitsAndUTogglesIt()
+	public void HudDrawsThePromptThatFitsAndUTogglesIt()
 	{
 		World.Load(3);
 		World.Run("frames 5");
@@ -312,7 +312,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_EachManagerPlaysItsActorsClipsAndTheVoiceFollowsTheCharacter()
+	public void EachManagerPlaysItsActorsClipsAndTheVoiceFollowsTheCharacter()
 	{
 		World.Load(3, 2);
 		World.Run("frames 5\nhold Jump\nwait 0.2\nrelease Jump\nwait 1");
@@ -327,7 +327,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_AnimationControllerMapsPrefixedNamesAndTracksTheFrame()
+	public void AnimationControllerMapsPrefixedNamesAndTracksTheFrame()
 	{
 		World.Load(3, 1);
 		var a = World.Get<AnimationController>("Player");
@@ -342,7 +342,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_CandleTogglesItsLightWithItsSoundAndFlickers()
+	public void CandleTogglesItsLightWithItsSoundAndFlickers()
 	{
 		World.Load(3);
 		var light = World.Get<Light>("Candle");
@@ -357,7 +357,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_TrailerPlaysWhileTheCameraPansAndCancelReturnsToTheIntro()
+	public void TrailerPlaysWhileTheCameraPansAndCancelReturnsToTheIntro()
 	{
 		World.Load(5);
 		World.Run("wait 1");
@@ -375,7 +375,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_SmallPiecesDoWhatTheirCodeSays()
+	public void SmallPiecesDoWhatTheirCodeSays()
 	{
 		World.Load(3);
 		World.Run("hold Horizontal -1\nwait 0.1\nrelease Horizontal\nhold Jump\nwait 0.2\nrelease Jump\nwait 0.3");
