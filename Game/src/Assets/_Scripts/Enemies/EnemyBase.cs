@@ -29,7 +29,7 @@ public abstract class EnemyBase : MonoBehaviour
     public abstract void Spawn();
     public abstract void Move();
     public abstract void SetSpawnInfo(int i, float t);
-    public abstract void EnterOtherTrack(object z);
+    public abstract void EnterOtherTrack(object trackObject);
     public abstract void ExitOtherTrack();
     public abstract float GetTrackPos();
     public abstract void SetDepth(float f);
@@ -37,7 +37,7 @@ public abstract class EnemyBase : MonoBehaviour
     // default behaviour
     public abstract void DefaultBehavior();
     public abstract void Idle(int d);
-    public abstract void Patrol(float q);
+    public abstract void Patrol(float dir);
 
     // senses
     public abstract void GetAlert();
@@ -45,7 +45,7 @@ public abstract class EnemyBase : MonoBehaviour
     public abstract void SeeRedcoat(GameObject r);
     public abstract void SeePlayer();
     public abstract void UnseePlayer();
-    public abstract void HearLoudNoise(Vector3 a, object b);
+    public abstract void HearLoudNoise(Vector3 noisePos, object noiseTrack);
     public abstract void SetVision();
 
     // reactions
@@ -92,7 +92,7 @@ public abstract class EnemyBase : MonoBehaviour
     public abstract void ForgetAll();
 
     // helpers
-    public abstract void SetState(int a);
+    public abstract void SetState(int state);
     public abstract bool SamePos(Vector3 a, Vector3 b);
     public abstract IEnumerator PlaySFXAfterDelay(SFXKey sfxKey, float s);
 }

@@ -231,14 +231,14 @@ public class Redcoat : EnemyBase
         visionColorOff = new Color(0, 0, 0, 0);
         AudioManager newAudioManager = (AudioManager)gameObject.GetComponentInChildren(
             typeof(AudioManager));
-        if ((UnityEngine.Object)newAudioManager != (UnityEngine.Object)null)
+        if (newAudioManager != null)
         {
             audioManager = newAudioManager;
         }
 		
 		DialogAudioManager newDialogManager = (DialogAudioManager)gameObject.GetComponentInChildren(
 			typeof(DialogAudioManager));
-		if ((UnityEngine.Object)newDialogManager != (UnityEngine.Object)null)
+		if (newDialogManager != null)
 		{
 			dialogManager = newDialogManager;
 		}
@@ -262,8 +262,7 @@ public class Redcoat : EnemyBase
                 typeof(MonoBehaviour)));
         curOverride = Redcoat.AIOverride.Off;
         curState = EnemyBase.EnemyState.Idle;
-        int num = default(int);
-        num = 0;
+        int num = 0;
         while (num < Extensions.get_length(defaultBehaviorSet))
         {
             idleBehaviorSet[num] = defaultBehaviorSet[num];
@@ -402,7 +401,7 @@ public class Redcoat : EnemyBase
                 }
             }
             curOverride = Redcoat.AIOverride.Off;
-			if ((int)curState < 6)
+			if (curState < EnemyBase.EnemyState.Retreat)
                 DefaultBehavior();
 			EnemyBase.EnemyState currentState = curState;
 			if (currentState == EnemyBase.EnemyState.Retreat)
@@ -567,8 +566,8 @@ public class Redcoat : EnemyBase
                 || (curState == EnemyBase.EnemyState.IdleRight))
                 || (curState == EnemyBase.EnemyState.IdleLeft))
             {
-                if ((UnityEngine.Object) dialogManager
-                    != (UnityEngine.Object) null && dialogManager.SoundEffects.ContainsKey(SFXKey.MuffledRedcoatDialog))
+                if (dialogManager
+                    != null && dialogManager.SoundEffects.ContainsKey(SFXKey.MuffledRedcoatDialog))
                 {
                     // calculate player and  ai distance
                     float distance = Vector3.Distance(p.gameObject.transform.position, this.gameObject.transform.position);
@@ -581,7 +580,7 @@ public class Redcoat : EnemyBase
                 }
             }
 			// need to be moving to move!
-			if ((int)curState < 12 || 
+			if (curState < EnemyBase.EnemyState.StartledAtNoise || 
 						curState == EnemyBase.EnemyState.Knockback ||
 						curState == EnemyBase.EnemyState.Chase || 
 						curState == EnemyBase.EnemyState.Punch)
@@ -621,41 +620,33 @@ public class Redcoat : EnemyBase
         cc.Move(theMove);
         object myFwd = UnityRuntimeServices.Invoke(
             myTrack, "GetForwardDir", new object[0], typeof(MonoBehaviour));
-        float myAngle = Mathf.Round((float)(100 * (360 - (Mathf.Atan2((float)
+        float myAngle = Mathf.Round(100 * (360 - (Mathf.Atan2((float)
             UnityRuntimeServices.GetProperty(myFwd, "z"), (float)
-            UnityRuntimeServices.GetProperty(myFwd, "x")) * Mathf.Rad2Deg)))) /
+            UnityRuntimeServices.GetProperty(myFwd, "x")) * Mathf.Rad2Deg))) /
                      100;
         Vector3 newRot = transform.eulerAngles;
-        float tempFloat;
         Vector3 tempVec;
-        float tempFloat2;
         Vector3 tempVec2;
-        float tempFloat3;
         Vector3 tempVec3;
-        float tempFloat4;
         Vector3 tempVec4;
         newRot.y = myAngle;
         transform.eulerAngles = newRot;
         if (!facingRight)
         {
-            tempFloat = -spr1.localScale.y;
             tempVec = spr1.localScale;
-            tempVec.x = tempFloat;
+            tempVec.x = -spr1.localScale.y;
             spr1.localScale = tempVec;
-            tempFloat2 = -spr2.localScale.y;
             tempVec2 = spr2.localScale;
-            tempVec2.x = tempFloat2;
+            tempVec2.x = -spr2.localScale.y;
             spr2.localScale = tempVec2;
         }
         else
         {
-            tempFloat3 = spr1.localScale.y;
             tempVec3 = spr1.localScale;
-            tempVec3.x = tempFloat3;
+            tempVec3.x = spr1.localScale.y;
             spr1.localScale = tempVec3;
-            tempFloat4 = spr2.localScale.y;
             tempVec4 = spr2.localScale;
-            tempVec4.x = tempFloat4;
+            tempVec4.x = spr2.localScale.y;
             spr2.localScale = tempVec4;
         }
         trackPos = RuntimeServices.UnboxSingle(
@@ -687,7 +678,7 @@ public class Redcoat : EnemyBase
         cc.enabled = true;
         isDowned = false;
         curState = EnemyBase.EnemyState.WakeUp;
-		if ((UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+		if (dialogManager != null)
 		{
 			dialogManager.PlaySoundEffect(SFXKey.MinorPickupA);
 		}
@@ -742,7 +733,7 @@ public class Redcoat : EnemyBase
             {
                 hSpeed = 0;
                 theAnim = "Kick";
-                if (!(revivingTime < 2) && (UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+                if (!(revivingTime < 2) && dialogManager != null)
 				{
 					dialogManager.PlaySoundEffect(SFXKey.MinorPickupB);
 				}
@@ -791,7 +782,7 @@ public class Redcoat : EnemyBase
         if (RuntimeServices.ToBool(RuntimeServices.Invoke(
                     r.GetComponent("Redcoat"), "IsDowned", new object[0])))
         {
-            if ((int)curState > 10)
+            if (curState > EnemyBase.EnemyState.Search)
             {
                 return;
             }
@@ -803,7 +794,7 @@ public class Redcoat : EnemyBase
             noiseOriginPos = Vector3.one * -100;
             GetAlert();
             curState = EnemyBase.EnemyState.StartledAtRedcoat;
-			if ((UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+			if (dialogManager != null)
 			{
 				dialogManager.PlaySoundEffect(SFXKey.RedcoatHelp);
 			}
@@ -830,9 +821,9 @@ public class Redcoat : EnemyBase
             seePlayer = true;
             lastGoodTrack = p.myTrack;
             lastGoodPos = p.transform.position;
-            if ((int)curState < 14)
+            if (curState < EnemyBase.EnemyState.StartledAtPlayer)
             {
-				if ((UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+				if (dialogManager != null)
 				{
 					dialogManager.PlaySoundEffect(SFXKey.SpottedDialog);
 				}
@@ -850,7 +841,7 @@ public class Redcoat : EnemyBase
             }
             else
             {
-                if ((int)curState > 17)
+                if (curState > EnemyBase.EnemyState.Knockback)
                 {
                     print("uh oh - seePlayer w/o vision?");
                 }
@@ -862,16 +853,16 @@ public class Redcoat : EnemyBase
         }
     }
     
-    public override void HearLoudNoise(Vector3 a, object b)
+    public override void HearLoudNoise(Vector3 noisePos, object noiseTrack)
     {
         if (RuntimeServices.EqualityOperator(
                 RuntimeServices.Invoke(myTrack, "GetTrackID", new object[0]),
-                RuntimeServices.Invoke(b, "GetTrackID", new object[0])))
+                RuntimeServices.Invoke(noiseTrack, "GetTrackID", new object[0])))
         {
-            if ((int)curState < 13)
+            if (curState < EnemyBase.EnemyState.StartledAtRedcoat)
             {
-                noiseOriginTrack = b;
-                noiseOriginPos = a;
+                noiseOriginTrack = noiseTrack;
+                noiseOriginPos = noisePos;
                 eventOriginTrack = myTrack;
                 eventOriginPos = trackPos;
                 GetAlert();
@@ -944,7 +935,7 @@ public class Redcoat : EnemyBase
     public override void UnseePlayer()
     {
         seePlayer = false;
-        if ((int)curState < 6)
+        if (curState < EnemyBase.EnemyState.Retreat)
         {
             print("uh oh - lost player w/o search mode?");
         }
@@ -1201,7 +1192,7 @@ public class Redcoat : EnemyBase
                 {
                     if (p.isCovered)
                     {
-						if ((UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+						if (dialogManager != null)
 						{
 							dialogManager.PlaySoundEffect(SFXKey.SeeBushDialog);
 						}
@@ -1220,32 +1211,24 @@ public class Redcoat : EnemyBase
                         
                         if (!facingRight)
                         {
-                            float tempFloat;
                             Vector3 tempVec;
-                            float tempFloat2;
                             Vector3 tempVec2;
-                            tempFloat = -spr1.localScale.y;
                             tempVec = spr1.localScale;
-                            tempVec.x = tempFloat;
+                            tempVec.x = -spr1.localScale.y;
                             spr1.localScale = tempVec;
-                            tempFloat2 = -spr2.localScale.y;
                             tempVec2 = spr2.localScale;
-                            tempVec2.x = tempFloat2;
+                            tempVec2.x = -spr2.localScale.y;
                             spr2.localScale = tempVec2;
                         }
                         else
                         {
-                            float tempFloat3;
                             Vector3 tempVec3;
-                            float tempFloat4;
                             Vector3 tempVec4;
-                            tempFloat3 = spr1.localScale.y;
                             tempVec3 = spr1.localScale;
-                            tempVec3.x = tempFloat3;
+                            tempVec3.x = spr1.localScale.y;
                             spr1.localScale = tempVec3;
-                            tempFloat4 = spr2.localScale.y;
                             tempVec4 = spr2.localScale;
-                            tempVec4.x = tempFloat4;
+                            tempVec4.x = spr2.localScale.y;
                             spr2.localScale = tempVec4;
                         }
                         
@@ -1286,7 +1269,7 @@ public class Redcoat : EnemyBase
         if (anim.animName == "Punch" && anim.frameNum == 6)
         {
             level.PlayerDied();
-            if ((int)curState < 14 && audioManager != null)
+            if (curState < EnemyBase.EnemyState.StartledAtPlayer && audioManager != null)
             {
                 audioManager.PlaySoundEffect(SFXKey.EnemyPunch);
             }
@@ -1420,7 +1403,7 @@ public class Redcoat : EnemyBase
 			else
 			{
 		        theAnim = "Takedown";
-				if (!(Time.realtimeSinceStartup - heldUpTime < 0.75f) && (UnityEngine.Object) dialogManager != (UnityEngine.Object) null)
+				if (!(Time.realtimeSinceStartup - heldUpTime < 0.75f) && dialogManager != null)
 				{
 					dialogManager.PlaySoundEffect(SFXKey.TakedownDialog);
 				}
@@ -1491,12 +1474,12 @@ public class Redcoat : EnemyBase
         }
     }
     
-    public override void Patrol(float q)
+    public override void Patrol(float dir)
     {
         theAnim = "Patrol";
         hSpeed = patrolSpeed;
-        theVision += transform.right * q;
-        if (!(q <= 0))
+        theVision += transform.right * dir;
+        if (!(dir <= 0))
         {
             if (!facingRight)
             {
@@ -1561,13 +1544,13 @@ public class Redcoat : EnemyBase
         trackPos = t;
     }
     
-    public override void EnterOtherTrack(object z)
+    public override void EnterOtherTrack(object trackObject)
     {
         if (!RuntimeServices.EqualityOperator(myTrack, 
-                    RuntimeServices.Invoke(z, "GetComponent",
+                    RuntimeServices.Invoke(trackObject, "GetComponent",
                     new object[]{typeof(MonoBehaviour)})))
         {
-            otherTrack = UnityRuntimeServices.Invoke(z, "GetComponent", new object[]
+            otherTrack = UnityRuntimeServices.Invoke(trackObject, "GetComponent", new object[]
                 {typeof(MonoBehaviour)}, typeof(MonoBehaviour));
             turnEnabled = true;
         }
@@ -1598,19 +1581,19 @@ public class Redcoat : EnemyBase
     public override void SetVision()
     {
         vision.active = true;
-		if (true == (((int)curState > 13 && (int)curState < 18) || seePlayer))
+		if ((curState > EnemyBase.EnemyState.StartledAtRedcoat && curState < EnemyBase.EnemyState.Stunned) || seePlayer)
         {
             vision.renderer.material.SetColor("_TintColor", visionColorChaseOn);
         }
 		else
         {
-			if (true == (((int)curState > 9 && (int)curState < 14) || (alert && (int)curState < 21)))
+			if ((curState >= EnemyBase.EnemyState.Search && curState < EnemyBase.EnemyState.StartledAtPlayer) || (alert && curState < EnemyBase.EnemyState.KO))
             {
                 vision.renderer.material.SetColor("_TintColor", visionColorSearchOn);
             }
 			else
             {
-				if (true == ((int)curState < 6))
+				if (curState < EnemyBase.EnemyState.Retreat)
                 {
                     vision.renderer.material.SetColor("_TintColor", visionColorIdleOn);
                 }
@@ -1641,7 +1624,7 @@ public class Redcoat : EnemyBase
             ht.Add("time", 1);
             ht.Add("easetype", "easeInOutQuad");
         }
-        ht.Add("name", ((System.Enum)curState).ToString());
+        ht.Add("name", curState.ToString());
         ht.Add("looktarget", theVision);
         lastVision = theVision;
         thePrintout = RuntimeServices.op_Addition(thePrintout, 
@@ -1682,22 +1665,19 @@ public class Redcoat : EnemyBase
     {
         if (cutsceneActorInfo.ContainsKey("state"))
         {
-            Redcoat s = this;
-            object system;
-            system = cutsceneActorInfo["state"];
-            if (!(system is string))
-                system = RuntimeServices.Coerce(system, typeof(string));
-            s.SendMessage((string) system);
+            object stateName = cutsceneActorInfo["state"];
+            if (!(stateName is string))
+                stateName = RuntimeServices.Coerce(stateName, typeof(string));
+            SendMessage((string) stateName);
         }
         else
         {
             if (cutsceneActorInfo.ContainsKey("anim"))
             {
-                Redcoat newc = this;
                 object newAnim = cutsceneActorInfo["anim"];
                 if (!(newAnim is string))
                     newAnim = RuntimeServices.Coerce(newAnim, typeof(string));
-                newc.theAnim = (string) newAnim;
+                theAnim = (string) newAnim;
             }
             if (cutsceneActorInfo.ContainsKey("hSpeed"))
                 hSpeed = RuntimeServices.UnboxSingle(cutsceneActorInfo["hSpeed"]);
@@ -1742,17 +1722,16 @@ public class Redcoat : EnemyBase
                     typeof(MonoBehaviour));
     }
     
-    public override void SetState(int a)
+    public override void SetState(int state)
     {
-        curState = (EnemyState)a;
+        curState = (EnemyState)state;
     }
     
     public override bool SamePos(Vector3 a, Vector3 b)
     {
-        var res = Mathf.Approximately(a.x, b.x) 
+        return Mathf.Approximately(a.x, b.x) 
 			&& Mathf.Approximately(a.y, b.y) 
 			&& Mathf.Approximately(a.z, b.z);
-        return res;
     }
     
     public override bool IsDowned()
@@ -1793,15 +1772,12 @@ public class Redcoat : EnemyBase
     
     public override void SetDepth(float f)
     {
-        float newDepth2 = f;
         Vector3 tempVec = transform.Find("RedcoatSprites1").localPosition;
-        float tempFloat;
         Vector3 tempVec2;
-        tempVec.z = newDepth2;
+        tempVec.z = f;
         transform.Find("RedcoatSprites1").localPosition = tempVec;
-        tempFloat = f;
         tempVec2 = transform.Find("RedcoatSprites2").localPosition;
-        tempVec2.z = tempFloat;
+        tempVec2.z = f;
         transform.Find("RedcoatSprites2").localPosition = tempVec2;
     }
     
@@ -1884,7 +1860,7 @@ public class Redcoat : EnemyBase
 	public override IEnumerator PlaySFXAfterDelay(SFXKey sfxKey, float s)
     {
         yield return new WaitForSeconds(s);
-		if ((UnityEngine.Object) audioManager != (UnityEngine.Object) null)
+		if (audioManager != null)
 		{
 			audioManager.PlaySoundEffect(sfxKey);
 		}
