@@ -46,7 +46,7 @@ public class mainMenu : MonoBehaviour{
 		go=GameObject.Find("MusicAudioManager");
 		musicManager=(ContinuousAudioManager)go.gameObject.GetComponentInChildren(typeof(ContinuousAudioManager));
 		if(musicManager != null){
-			if(!musicManager.IsListeningingForSFX(SFXKey.MusicTrack_Main)){
+			if(!musicManager.IsListeningForSFX(SFXKey.MusicTrack_Main)){
 				musicManager.StopAllSoundEffects();
 				musicManager.PlaySoundEffect(SFXKey.MusicTrack_Main);
 			}

@@ -86,7 +86,7 @@ public class AudioRuleTests
 			Assert.Equal((SFXKey.MusicTrack_Chase, "Chase", SFXActorType.MUSIC, SFXActor.BIRD_1, SFXObjectClass.ContinuousGraduatedSoundEffect, "Dir", "Run"), (c.SFXKey, c.SFXName, c.SFXActorType, c.SFXActor, c.SoundEffectObjectClass, c.LocalDirectory, c.AnimName));
 			Assert.Equal(new[] { "Near", "Far" }, c.Subdirectories);
 			Assert.Equal(new[] { 1, 5 }, c.SyncCells);
-			Assert.Equal((0.5f, 0.05f, 0.9f, 1.1f, 2, 2, SFXPlayMode.LOOP), (c.Volume, c.RandomPitchOffset, c.StaticPitchMultiplierMin, c.StaticPitchMultiplerMax, c.NumbInstanceRandomizationFolders, c.NumbGraduatedLevels, c.SFXPlayMode));
+			Assert.Equal((0.5f, 0.05f, 0.9f, 1.1f, 2, 2, SFXPlayMode.LOOP), (c.Volume, c.RandomPitchOffset, c.StaticPitchMultiplierMin, c.StaticPitchMultiplierMax, c.NumbInstanceRandomizationFolders, c.NumbGraduatedLevels, c.SFXPlayMode));
 			Assert.Equal((1.5f, 0.25f, 0.75f, 2f, false), (c.XFadeInSeconds, c.XFadeRandomOffsetSeconds, c.FadeInSeconds, c.FadeOutSeconds, c.LazyLoad));
 			var r = Assert.Single(c.RandOccurSFXConfigs);
 			Assert.Equal(("Rare", 4, 5, 0.2f), (r.SubDirectory, r.FreqInSeconds, r.FreqInOccurences, r.RandomFreqOffsetFactor));
@@ -249,7 +249,7 @@ public class AudioRuleTests
 		Assert.Empty(Plays);
 		other.transform.position = new Vector3(50, 0, 0);
 		Host.Step();
-		Assert.True(m.IsListeningingForSFX(SFXKey.MusicTrack_Chase));
+		Assert.True(m.IsListeningForSFX(SFXKey.MusicTrack_Chase));
 		Assert.Equal(new[] { "chase_near" }, Plays);
 		redcoat.transform.position = new Vector3(15, 0, 0);
 		Host.Wait(0.5f);
@@ -258,7 +258,7 @@ public class AudioRuleTests
 		var source = (AudioSource)m.gameObject.GetComponents(typeof(AudioSource))[chase.CurrentAudioSource - 1];
 		redcoat.transform.position = new Vector3(50, 0, 0);
 		Host.Step();
-		Assert.False(m.IsListeningingForSFX(SFXKey.MusicTrack_Chase));
+		Assert.False(m.IsListeningForSFX(SFXKey.MusicTrack_Chase));
 		Host.Wait(0.5f);
 		Assert.True(source.isPlaying);
 		Assert.InRange(source.volume, 0.2f, 0.5f);
@@ -290,9 +290,9 @@ public class AudioRuleTests
 		var m = Manager<ContinuousAudioManager>("AudioConfig", SFXActorType.MUSIC, SFXActor.DEFAULT_OBJECT);
 		Host.Step(5);
 		Assert.True(World.Played("music_main"));
-		Assert.False(World.Played("alarm_follicorn") || m.IsListeningingForSFX(SFXKey.SfxSetpieceAlarmFollicorn));
+		Assert.False(World.Played("alarm_follicorn") || m.IsListeningForSFX(SFXKey.SfxSetpieceAlarmFollicorn));
 		m.PlaySoundEffect(SFXKey.SfxSetpieceAlarmFollicorn);
-		Assert.True(World.Played("alarm_follicorn") && m.IsListeningingForSFX(SFXKey.SfxSetpieceAlarmFollicorn));
+		Assert.True(World.Played("alarm_follicorn") && m.IsListeningForSFX(SFXKey.SfxSetpieceAlarmFollicorn));
 	}
 
 	[Fact]

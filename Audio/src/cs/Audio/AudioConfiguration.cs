@@ -106,7 +106,7 @@ public class AudioConfiguration
 			alteredConfig.SoundEffectObjectClass = sfxConf.SoundEffectObjectClass;
 			alteredConfig.NumbGraduatedLevels = sfxConf.NumbGraduatedLevels;
 			alteredConfig.StaticPitchMultiplierMin = sfxConf.StaticPitchMultiplierMin;
-			alteredConfig.StaticPitchMultiplerMax = sfxConf.StaticPitchMultiplerMax;
+			alteredConfig.StaticPitchMultiplierMax = sfxConf.StaticPitchMultiplierMax;
 			sfxConf = null;
 		}
 		
@@ -151,7 +151,7 @@ public class AudioConfiguration
 		if (alteredConfig != null)
 		{
 			sfxConf = sfxConf.Clone();
-			sfxConf.StaticPitchMultiplerMax = alteredConfig.StaticPitchMultiplerMax;
+			sfxConf.StaticPitchMultiplierMax = alteredConfig.StaticPitchMultiplierMax;
 			sfxConf.StaticPitchMultiplierMin = alteredConfig.StaticPitchMultiplierMin;
 			sfxConf.RandomPitchOffset = alteredConfig.RandomPitchOffset;
 			sfxConf.SyncCells = alteredConfig.SyncCells;

@@ -1,4 +1,4 @@
-public class ContinuousRandomOccurencesSoundEffect : RandomOcccurencesSoundEffect, IContinuous
+public class ContinuousRandomOccurencesSoundEffect : RandomOccurencesSoundEffect, IContinuous
 {
 	bool _updatePending = false;
 	int _activationCriteria = 0;
@@ -14,7 +14,7 @@ public class ContinuousRandomOccurencesSoundEffect : RandomOcccurencesSoundEffec
 	public ContinuousRandomOccurencesSoundEffect(SFXKey sfxKey,
 	                                             string audioClipPath,
 	                                             string audioClipSubDir,
-	                                             RandomOcccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
+	                                             RandomOccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
 		:base(sfxKey, audioClipPath, audioClipSubDir, sfxRandomOccurences)
 	{
 		_xFadeInSeconds = 0f;
@@ -25,12 +25,12 @@ public class ContinuousRandomOccurencesSoundEffect : RandomOcccurencesSoundEffec
 	                                             string audioClipPath,
 	                                             string audioClipSubDir,
 	                                             float xFadeInSeconds,
-	                                             float xFadeRandomOffsetFactor,
-	                                             RandomOcccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
+	                                             float xFadeRandomOffsetSeconds,
+	                                             RandomOccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
 		:base(sfxKey, audioClipPath, audioClipSubDir, sfxRandomOccurences)
 	{
 		_xFadeInSeconds = xFadeInSeconds;
-		_randOffsetInSeconds = xFadeRandomOffsetFactor;
+		_randOffsetInSeconds = xFadeRandomOffsetSeconds;
 	}
 	int IContinuous.ActivationCriteria
 	{

@@ -47,7 +47,7 @@ public static class SFXConfigXMLProvider
 				c.Volume = Float(e, "volume", c.Volume);
 				c.RandomPitchOffset = Float(e, "randomPitchOffset");
 				c.StaticPitchMultiplierMin = Float(e, "staticPitchMin");
-				c.StaticPitchMultiplerMax = Float(e, "staticPitchMax");
+				c.StaticPitchMultiplierMax = Float(e, "staticPitchMax");
 				c.NumbInstanceRandomizationFolders = (int)Float(e, "instanceFolders");
 				c.NumbGraduatedLevels = (int)Float(e, "graduatedLevels");
 				c.SFXPlayMode = Enum(e, "playMode", c.SFXPlayMode);

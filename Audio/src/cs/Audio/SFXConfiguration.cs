@@ -16,7 +16,7 @@ public class SFXConfiguration
 	public SFXObjectClass SoundEffectObjectClass;
 	public int NumbGraduatedLevels; //0 means not applicable
 	public float StaticPitchMultiplierMin;
-	public float StaticPitchMultiplerMax;
+	public float StaticPitchMultiplierMax;
 	public int NumbInstanceRandomizationFolders;
 	public SFXPlayMode SFXPlayMode;
 	public float XFadeInSeconds;
@@ -57,7 +57,7 @@ public class SFXConfiguration
 		this.SoundEffectObjectClass = SFXObjectClass.SoundEffect;
 		this.NumbGraduatedLevels = 0;
 		this.StaticPitchMultiplierMin = 0f;
-		this.StaticPitchMultiplerMax = 0f;
+		this.StaticPitchMultiplierMax = 0f;
 		this.NumbInstanceRandomizationFolders = 0;
 		this.XFadeInSeconds = 0f;
 		this.XFadeRandomOffsetSeconds = 0f;

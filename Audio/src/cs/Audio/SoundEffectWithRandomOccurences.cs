@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class SoundEffectWithRandomOccurences : SoundEffect
 {
-	protected RandomOcccurencesSoundEffect _sfxRandomOccurences = null;
+	protected RandomOccurencesSoundEffect _sfxRandomOccurences = null;
 	public SoundEffectWithRandomOccurences(SFXKey sfxKey,
 	                                       string audioClipPath,
 	                                       string audioClipSubDir,
-	                                       RandomOcccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
+	                                       RandomOccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
 		:base(sfxKey, audioClipPath, audioClipSubDir)
 	{
-		_sfxRandomOccurences = new RandomOcccurencesSoundEffect(sfxKey, audioClipPath, audioClipSubDir, sfxRandomOccurences);
+		_sfxRandomOccurences = new RandomOccurencesSoundEffect(sfxKey, audioClipPath, audioClipSubDir, sfxRandomOccurences);
 	}
 	
 	public override AudioClip GetAudioClip(AudioProvider audioProvider)

@@ -61,7 +61,7 @@ public class AudioManager : MonoBehaviour
             {
                 // just play the sfx over and over
                 sfx.ItIsTimeToUpdate(SoundEffectParameters);
-                if (sfx.FixedAudioSource > 0x0000 && !_audioSources[sfx.FixedAudioSource-1].isPlaying)
+                if (sfx.FixedAudioSource > 0 && !_audioSources[sfx.FixedAudioSource-1].isPlaying)
                 {
                     PlaySoundEffect(sfx.SFXKey);
                 }
@@ -69,7 +69,7 @@ public class AudioManager : MonoBehaviour
             else if (sfx.SFXPlayMode == SFXPlayMode.LOOP && sfx.UpdatePending)
             {
                 // queue this up to be played after the current sound
-                if (sfx.FixedAudioSource > 0x0000 && !_audioSources[sfx.FixedAudioSource-1].isPlaying)
+                if (sfx.FixedAudioSource > 0 && !_audioSources[sfx.FixedAudioSource-1].isPlaying)
                 {
                     PlaySoundEffect(sfx.SFXKey);
                 }
@@ -79,7 +79,7 @@ public class AudioManager : MonoBehaviour
                 if (sfx.SFXPlayMode == SFXPlayMode.LOOP)
                 {
                     // ensure it is not looping any more
-                    if (sfx.FixedAudioSource > 0x0000)
+                    if (sfx.FixedAudioSource > 0)
                     {
                         _audioSources[sfx.FixedAudioSource-1].loop = false;
                     }
@@ -95,9 +95,9 @@ public class AudioManager : MonoBehaviour
     public void CheckToActivateAndDeactivateSoundEffectListening()
     {
         // first check any inactive sound effects
-        SFXKey[] activeSFXKeys = new SFXKey[_inactiveContinuousSoundEffects.Count];
-        this._inactiveContinuousSoundEffects.Keys.CopyTo(activeSFXKeys, 0x0000);                                            
-        foreach (SFXKey sfxKey in activeSFXKeys)
+        SFXKey[] sfxKeys = new SFXKey[_inactiveContinuousSoundEffects.Count];
+        this._inactiveContinuousSoundEffects.Keys.CopyTo(sfxKeys, 0);                                            
+        foreach (SFXKey sfxKey in sfxKeys)
         {
             IContinuous sfxContinuous = _inactiveContinuousSoundEffects[sfxKey];
             
@@ -124,9 +124,9 @@ public class AudioManager : MonoBehaviour
         }
         
         // now check any active sound effects
-        activeSFXKeys = new SFXKey[_activeContinuousSoundEffects.Count];
-        this._activeContinuousSoundEffects.Keys.CopyTo(activeSFXKeys, 0x0000);                                            
-        foreach (SFXKey sfxKey in activeSFXKeys)
+        sfxKeys = new SFXKey[_activeContinuousSoundEffects.Count];
+        this._activeContinuousSoundEffects.Keys.CopyTo(sfxKeys, 0);                                            
+        foreach (SFXKey sfxKey in sfxKeys)
         {
             IContinuous sfxContinuous = _activeContinuousSoundEffects[sfxKey];
             
@@ -162,7 +162,7 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public void DectivateListeningForSoundEffect(SFXKey sfxKey)
+    public void DeactivateListeningForSoundEffect(SFXKey sfxKey)
     {
         if (_activeContinuousSoundEffects.ContainsKey(sfxKey) && !_inactiveContinuousSoundEffects.ContainsKey(sfxKey))
         {
@@ -189,7 +189,7 @@ public class AudioManager : MonoBehaviour
         }
         if (_activeContinuousSoundEffects.ContainsKey(sfxKey) && blnDeactivateListening)
         {
-            DectivateListeningForSoundEffect(sfxKey);
+            DeactivateListeningForSoundEffect(sfxKey);
         }
     }
 
@@ -266,7 +266,7 @@ public class AudioManager : MonoBehaviour
     protected void PlaySoundEffect(AudioClip clip, SoundEffect sFX, AudioSource aSource)
     {
         IContinuous sfxCont = sFX as IContinuous;
-        if (sfxCont != null && !IsListeningingForSFX(sfxCont.SFXKey))
+        if (sfxCont != null && !IsListeningForSFX(sfxCont.SFXKey))
         {
             ActivateListeningForSoundEffect(sfxCont.SFXKey);
         }
@@ -338,7 +338,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Determines whether this instance is listening for the specified SFxKey.
     /// </summary>
-    public bool IsListeningingForSFX(SFXKey sfxKey)
+    public bool IsListeningForSFX(SFXKey sfxKey)
     {
         return _activeContinuousSoundEffects.ContainsKey(sfxKey);
     }
@@ -372,8 +372,8 @@ public class AudioManager : MonoBehaviour
         }		
 		if (!SoundEffectParameters.ContainsKey(SFXParameterKey.PLAYER_POSITION))
         {
-            SoundEffectParameter<Vector3> enemyDistParameter = new SoundEffectParameter<Vector3>(SFXParameterKey.PLAYER_POSITION, true);            
-            SoundEffectParameters.Add(SFXParameterKey.PLAYER_POSITION, enemyDistParameter);
+            SoundEffectParameter<Vector3> playerPositionParam = new SoundEffectParameter<Vector3>(SFXParameterKey.PLAYER_POSITION, true);            
+            SoundEffectParameters.Add(SFXParameterKey.PLAYER_POSITION, playerPositionParam);
         }
 		if (!SoundEffectParameters.ContainsKey(SFXParameterKey.NUMBER_NEARBY_ENEMIES))
         {
@@ -382,8 +382,8 @@ public class AudioManager : MonoBehaviour
         }
         if (!SoundEffectParameters.ContainsKey(SFXParameterKey.TRIGGER))
         {
-			SoundEffectParameter<int> numbNearbyEnemiesParam = new SoundEffectParameter<int>(SFXParameterKey.TRIGGER, true);            
-			SoundEffectParameters.Add(SFXParameterKey.TRIGGER, numbNearbyEnemiesParam);
+			SoundEffectParameter<int> triggerParam = new SoundEffectParameter<int>(SFXParameterKey.TRIGGER, true);            
+			SoundEffectParameters.Add(SFXParameterKey.TRIGGER, triggerParam);
         }
 	}
 

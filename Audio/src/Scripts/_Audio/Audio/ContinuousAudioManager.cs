@@ -25,7 +25,7 @@ public class ContinuousAudioManager : AudioManager
             {
                 if (sfxCont.ListenerActivationParam == null || sfxCont.ListenerActivationParam.SFXParamKey != SFXParameterKey.TRIGGER)
                 {
-                    PlaySoundEffect(((SoundEffect)sfxCont).SFXKey);
+                    PlaySoundEffect(sfx.SFXKey);
                 }
             }
         }

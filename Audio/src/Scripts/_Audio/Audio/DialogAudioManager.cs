@@ -94,10 +94,10 @@ public class DialogAudioManager : AudioManager
 				foreach (DialogSoundEffect sfx in SoundEffects.Values)
 				{
 					
-					int occurenceWindowAllowed = 0;
-					int maxOccurences = 0;
-					int maxElapsedTimeThreashold = 0;
-					int maxElapsedTime = 0;
+					int appliesToOccurrenceNumber = 0;
+					int restrictionLengthInSeconds = 0;
+					int timeLimitInSeconds = 0;
+					int reoccurPercent = 0;
 
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction timeRestriction;
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions timeRestrictions = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions();
@@ -108,54 +108,54 @@ public class DialogAudioManager : AudioManager
 					case SFXKey.DX_SEARCHING:
 					case SFXKey.DX_SPOTDOWNRC:
 						
-						occurenceWindowAllowed = 1;
-						maxOccurences = 10;
+						appliesToOccurrenceNumber = 1;
+						restrictionLengthInSeconds = 10;
 						
 						// adding medium restrictions
-						maxElapsedTimeThreashold = 3;
-						maxElapsedTime = 20;
-						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-						timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+						timeLimitInSeconds = 3;
+						reoccurPercent = 20;
+						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+						timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 						
 						// adding large restrictions
-						maxElapsedTimeThreashold = 5;
-						maxElapsedTime = 20;
-						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-						timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+						timeLimitInSeconds = 5;
+						reoccurPercent = 20;
+						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+						timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 						
 						// adding significant restrictions
-						maxElapsedTimeThreashold = 10;
-						maxElapsedTime = 30;
-						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-						timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+						timeLimitInSeconds = 10;
+						reoccurPercent = 30;
+						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+						timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 						
-						sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+						sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 						break;
 					case SFXKey.DX_GRUNT:
 					case SFXKey.DX_WAKESUP:
 					case SFXKey.DX_WAKINGRC:
-						occurenceWindowAllowed = 1;
-						maxOccurences = 4;
+						appliesToOccurrenceNumber = 1;
+						restrictionLengthInSeconds = 4;
 						
 						// adding medium restrictions
-						maxElapsedTimeThreashold = 4;
-						maxElapsedTime = 0;
-						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-						timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+						timeLimitInSeconds = 4;
+						reoccurPercent = 0;
+						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+						timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 						
-						sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+						sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 						break;
 				case SFXKey.DX_IDLE:
-						occurenceWindowAllowed = 1;
-						maxOccurences = 180;
+						appliesToOccurrenceNumber = 1;
+						restrictionLengthInSeconds = 180;
 						
 						// adding medium restrictions
-						maxElapsedTimeThreashold = 180;
-						maxElapsedTime = 0;
-						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-						timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+						timeLimitInSeconds = 180;
+						reoccurPercent = 0;
+						timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+						timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 						
-						sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+						sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 						break;
 				}
 					timeRestrictions = null;
@@ -166,20 +166,20 @@ public class DialogAudioManager : AudioManager
 				foreach (DialogSoundEffect sfx in SoundEffects.Values)
 				{
 					
-					int occurenceWindowAllowed = 0;
-					int maxOccurences = 0;
-					int maxElapsedTimeThreashold = 0;
-					int maxElapsedTime = 0;
+					int appliesToOccurrenceNumber = 0;
+					int restrictionLengthInSeconds = 0;
+					int timeLimitInSeconds = 0;
+					int reoccurPercent = 0;
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction timeRestriction;
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions timeRestrictions = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions();
-					occurenceWindowAllowed = 1;
-					maxOccurences = 5;
-					maxElapsedTimeThreashold = 5;
-					maxElapsedTime = 0;
-					timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-					timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+					appliesToOccurrenceNumber = 1;
+					restrictionLengthInSeconds = 5;
+					timeLimitInSeconds = 5;
+					reoccurPercent = 0;
+					timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+					timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 					
-					sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+					sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 				}
 			}
 			
@@ -188,10 +188,10 @@ public class DialogAudioManager : AudioManager
 				foreach (DialogSoundEffect sfx in SoundEffects.Values)
 				{
 					
-					int occurenceWindowAllowed = 0;
-					int maxOccurences = 0;
-					int maxElapsedTimeThreashold = 0;
-					int maxElapsedTime = 0;
+					int appliesToOccurrenceNumber = 0;
+					int restrictionLengthInSeconds = 0;
+					int timeLimitInSeconds = 0;
+					int reoccurPercent = 0;
 	
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction timeRestriction;
 					DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions timeRestrictions = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestrictions();
@@ -202,36 +202,36 @@ public class DialogAudioManager : AudioManager
 					case SFXKey.DX_SEARCHING:
 						case SFXKey.DX_SPOTDOWNRC:
 							
-							occurenceWindowAllowed = 1;
-							maxOccurences = 12;
+							appliesToOccurrenceNumber = 1;
+							restrictionLengthInSeconds = 12;
 							
 							// adding medium restrictions
-							maxElapsedTimeThreashold = 5;
-							maxElapsedTime = 0;
-							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-							timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+							timeLimitInSeconds = 5;
+							reoccurPercent = 0;
+							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+							timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 							
 							// adding large restrictions
-							maxElapsedTimeThreashold = 10;
-							maxElapsedTime = 20;
-							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-							timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+							timeLimitInSeconds = 10;
+							reoccurPercent = 20;
+							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+							timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 							
-							sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+							sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 							break;
 						case SFXKey.DX_GRUNT:
 						case SFXKey.DX_WAKESUP:
 						case SFXKey.DX_WAKINGRC:
-							occurenceWindowAllowed = 1;
-							maxOccurences = 5;
+							appliesToOccurrenceNumber = 1;
+							restrictionLengthInSeconds = 5;
 							
 							// adding medium restrictions
-							maxElapsedTimeThreashold = 4;
-							maxElapsedTime = 0;
-							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(maxElapsedTimeThreashold, maxElapsedTime);
-							timeRestrictions.Add(maxElapsedTimeThreashold, timeRestriction);
+							timeLimitInSeconds = 4;
+							reoccurPercent = 0;
+							timeRestriction = new DialogSoundEffect.DialogRestriction.ElapsedTimeRestriction(timeLimitInSeconds, reoccurPercent);
+							timeRestrictions.Add(timeLimitInSeconds, timeRestriction);
 							
-							sfx.AddRestriction(occurenceWindowAllowed, maxOccurences, timeRestrictions);
+							sfx.AddRestriction(appliesToOccurrenceNumber, restrictionLengthInSeconds, timeRestrictions);
 							break;
 					}
 					timeRestrictions = null;

@@ -7,7 +7,7 @@ public class AlternatingSoundEffect : SoundEffectWithRandomOccurences
     protected int _numberAlternations;
     protected int _alternatingPosition = -1;
 
-    public AlternatingSoundEffect(SFXKey sfxKey, SoundEffect[] alternatingSoundEffects, RandomOcccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
+    public AlternatingSoundEffect(SFXKey sfxKey, SoundEffect[] alternatingSoundEffects, RandomOccurencesSoundEffect.RandSFX[] sfxRandomOccurences)
         : base(sfxKey, string.Empty, string.Empty, sfxRandomOccurences) {
         _alternatingSoundEffects = alternatingSoundEffects;
         _numberAlternations = alternatingSoundEffects.Length;

@@ -1,9 +1,9 @@
 using UnityEngine;
 
-public class RandomOcccurencesSoundEffect : SoundEffect {
+public class RandomOccurencesSoundEffect : SoundEffect {
 
     public RandSFX[] RandomSFX;
-    public RandomOcccurencesSoundEffect(SFXKey sfxKey, string audioClipPath, string audioClipSubDir, RandSFX[] sfxRandomOccurences)
+    public RandomOccurencesSoundEffect(SFXKey sfxKey, string audioClipPath, string audioClipSubDir, RandSFX[] sfxRandomOccurences)
         : base(sfxKey, audioClipPath, audioClipSubDir) {
 
         if (sfxRandomOccurences != null) {
@@ -32,7 +32,7 @@ public class RandomOcccurencesSoundEffect : SoundEffect {
 
     protected override void RefreshAudioClips(AudioProvider audioProvider){
         if(RandomSFX != null){
-            foreach(RandomOcccurencesSoundEffect.RandSFX randSfx in RandomSFX) {
+            foreach(RandomOccurencesSoundEffect.RandSFX randSfx in RandomSFX) {
                 randSfx.NeedsRefresh = true;
             }
         }
@@ -69,7 +69,7 @@ public class RandomOcccurencesSoundEffect : SoundEffect {
         base.Init();
 
         if (RandomSFX != null) {
-            foreach(RandomOcccurencesSoundEffect.RandSFX randSfx in RandomSFX) {
+            foreach(RandomOccurencesSoundEffect.RandSFX randSfx in RandomSFX) {
                 randSfx.Init();
             }
         }

@@ -94,7 +94,7 @@ public sealed class SoundEffectFactory  {
         ContinuousRandomOccurencesSoundEffect sfx = null;
 
         string instanceRandFolderSuffix = string.Empty;
-        RandomOcccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
+        RandomOccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
 
         string audioClipSubDir = null;
         if(cfg.Subdirectories != null && cfg.Subdirectories.Length > 0) {
@@ -137,7 +137,7 @@ public sealed class SoundEffectFactory  {
 
         string instanceRandFolderSuffix = string.Empty;
 
-        RandomOcccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
+        RandomOccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
 
         string audioClipSubDir = null;
         if(cfg.Subdirectories != null && cfg.Subdirectories.Length > 0) {
@@ -162,7 +162,7 @@ public sealed class SoundEffectFactory  {
 
         SoundEffect[] alternatingSoundEffects = MakeSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
 
-        RandomOcccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
+        RandomOccurencesSoundEffect.RandSFX[] randomOccurenceSFX = MakeRandOccurenceSubSoundEffectsObject(cfg, ref instanceRandFolderSuffix, audioProvider);
 
 
         if(alternatingSoundEffects.Length > 0) {
@@ -255,23 +255,23 @@ public sealed class SoundEffectFactory  {
         return sfx;
     }
 
-    private static RandomOcccurencesSoundEffect.RandSFX[] MakeRandOccurenceSubSoundEffectsObject(SFXConfiguration cfg, ref string parentinstanceRandFolderSuffix, AudioProvider audioProvider) {
-        RandomOcccurencesSoundEffect.RandSFX[] randomOccurenceSfxCol = null;
+    private static RandomOccurencesSoundEffect.RandSFX[] MakeRandOccurenceSubSoundEffectsObject(SFXConfiguration cfg, ref string parentinstanceRandFolderSuffix, AudioProvider audioProvider) {
+        RandomOccurencesSoundEffect.RandSFX[] randomOccurenceSfxCol = null;
 
         if(cfg.RandOccurSFXConfigs != null && cfg.RandOccurSFXConfigs.Length > 0) {
 
-            randomOccurenceSfxCol = new RandomOcccurencesSoundEffect.RandSFX[cfg.RandOccurSFXConfigs.Length];
+            randomOccurenceSfxCol = new RandomOccurencesSoundEffect.RandSFX[cfg.RandOccurSFXConfigs.Length];
             int i = 0;
-            RandomOcccurencesSoundEffect.RandSFX randomOccurenceSoundEffect;
+            RandomOccurencesSoundEffect.RandSFX randomOccurenceSoundEffect;
 
             foreach (RandOccurSFXConfiguration rndCfgSrc in cfg.RandOccurSFXConfigs) {
 
                 string subFolder = rndCfgSrc.SubDirectory;
                 int rndFreqInSeconds = rndCfgSrc.FreqInSeconds;
-                int rndFreqInOccsurences = rndCfgSrc.FreqInOccurences;
+                int rndFreqInOccurences = rndCfgSrc.FreqInOccurences;
                 float rndOffsetFactor = rndCfgSrc.RandomFreqOffsetFactor;
 
-                randomOccurenceSoundEffect = MakeRandOccurenceSubSoundEffectObject(cfg, ref parentinstanceRandFolderSuffix, subFolder, rndFreqInSeconds, rndFreqInOccsurences, rndOffsetFactor, audioProvider);
+                randomOccurenceSoundEffect = MakeRandOccurenceSubSoundEffectObject(cfg, ref parentinstanceRandFolderSuffix, subFolder, rndFreqInSeconds, rndFreqInOccurences, rndOffsetFactor, audioProvider);
 
                 randomOccurenceSfxCol[i] = randomOccurenceSoundEffect;
                 i++;
@@ -282,13 +282,13 @@ public sealed class SoundEffectFactory  {
         return randomOccurenceSfxCol;
     }
 
-    private static RandomOcccurencesSoundEffect.RandSFX MakeRandOccurenceSubSoundEffectObject(SFXConfiguration cfg, ref string parentinstanceRandFolderSuffix, string subFolder, int freqInSeconds, int freqInOccur, float randOffsetFactor, AudioProvider audioProvider) {
-        RandomOcccurencesSoundEffect.RandSFX sfx = null;
+    private static RandomOccurencesSoundEffect.RandSFX MakeRandOccurenceSubSoundEffectObject(SFXConfiguration cfg, ref string parentinstanceRandFolderSuffix, string subFolder, int freqInSeconds, int freqInOccur, float randOffsetFactor, AudioProvider audioProvider) {
+        RandomOccurencesSoundEffect.RandSFX sfx = null;
 
         string audioClipPath;
         audioClipPath = audioProvider.BuildAudioDirectories(cfg, ref parentinstanceRandFolderSuffix);
 
-        sfx = new RandomOcccurencesSoundEffect.RandSFX(cfg.SFXKey, audioClipPath, subFolder, freqInSeconds, freqInOccur, randOffsetFactor);
+        sfx = new RandomOccurencesSoundEffect.RandSFX(cfg.SFXKey, audioClipPath, subFolder, freqInSeconds, freqInOccur, randOffsetFactor);
 
         if(sfx != null) {
             SetBasicConfigurationProperties(cfg, sfx);
@@ -332,8 +332,8 @@ public sealed class SoundEffectFactory  {
         sfx.FadeInSeconds = cfg.FadeInSeconds;
         sfx.FadeOutSeconds = cfg.FadeOutSeconds;
 
-        if(cfg.StaticPitchMultiplierMin > 0 && cfg.StaticPitchMultiplerMax > 0) {
-            sfx.StaticPitchOffset = Random.Range(cfg.StaticPitchMultiplierMin, cfg.StaticPitchMultiplerMax);
+        if(cfg.StaticPitchMultiplierMin > 0 && cfg.StaticPitchMultiplierMax > 0) {
+            sfx.StaticPitchOffset = Random.Range(cfg.StaticPitchMultiplierMin, cfg.StaticPitchMultiplierMax);
         }
         
 

@@ -17,7 +17,7 @@ public class EndOfWarehouse : MonoBehaviour
 
             	if(musicMgr!= null)
 				{
-					if(!musicMgr.IsListeningingForSFX(SFXKey.SfxSetpieceAlarmFollicorn))
+					if(!musicMgr.IsListeningForSFX(SFXKey.SfxSetpieceAlarmFollicorn))
 					{
                     	musicMgr.StopAllSoundEffects();		
 						// PLAY FOLLICORN STING
