@@ -41,7 +41,7 @@ public class Player : PlatformerController
 	{
 		get
 		{
-			string a = ((AnimationController) anim).animName ?? string.Empty;
+			string animName = ((AnimationController) anim).animName ?? string.Empty;
 			if (curOverride == myOverride.dead) return (int) myState.dead;
 			if (curOverride == myOverride.cutscene) return (int) myState.cutscene;
 			if (movement.isBeingHit) return (int) myState.hitstun;
@@ -57,9 +57,9 @@ public class Player : PlatformerController
 			if (movement.isGrappling) return (int) myState.grappling;
 			if (movement.isHanging) return (int) myState.hanging;
 			if (!cc.isGrounded) return (int) (movement.verticalSpeed > 0 ? myState.jumping : myState.falling);
-			if (a.EndsWith("Landing")) return (int) myState.landing;
+			if (animName.EndsWith("Landing")) return (int) myState.landing;
 			if (movement.isCrawling) return (int) myState.crawling;
-			if (a.EndsWith("CrouchIdle")) return (int) myState.crouching_idle;
+			if (animName.EndsWith("CrouchIdle")) return (int) myState.crouching_idle;
 			if (movement.isCrouching) return (int) myState.crouching;
 			if (movement.isMoving && movement.speed != 0) return (int) myState.running;
 			return (int) myState.idle;

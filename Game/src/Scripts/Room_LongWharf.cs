@@ -14,10 +14,10 @@ public class Room_LongWharf : MonoBehaviour
 	public virtual void Awake (){
 	}
 	
-	public virtual void OnTriggerEnter ( Collider asdf   ){
+	public virtual void OnTriggerEnter ( Collider other   ){
 	}
 	
-	public virtual void OnTriggerExit ( Collider asdf   ){
+	public virtual void OnTriggerExit ( Collider other   ){
 	}
 	/* Update is called once per frame */
 	public virtual void Update (){

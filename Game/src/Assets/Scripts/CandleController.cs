@@ -47,10 +47,10 @@ public class CandleController : MonoBehaviour
     {
         l.intensity = UnityEngine.Random.Range(1f, 2f);
         c = 0;
-        float rrr=Random.Range(0f,.2f)-1;
-		Vector3 ppp=transform.localPosition;
-        ppp.z=rrr;
-        transform.localPosition=ppp;
+        float flickerZ=Random.Range(0f,.2f)-1;
+		Vector3 localPos=transform.localPosition;
+        localPos.z=flickerZ;
+        transform.localPosition=localPos;
     }
 
     IEnumerator EnableLightAfterDelay(float s)

@@ -9,21 +9,21 @@ public class Hitbox_Front : MonoBehaviour
 		p = transform.parent.gameObject.GetComponent("Player");
 	}
 
-	public void OnTriggerEnter(Collider asdf)
+	public void OnTriggerEnter(Collider other)
 	{	
-	if(asdf.gameObject.tag == "Redcoat")
-		p.GetFrontHitboxTarget(asdf.gameObject.GetComponent("Redcoat"));
+	if(other.gameObject.tag == "Redcoat")
+		p.GetFrontHitboxTarget(other.gameObject.GetComponent("Redcoat"));
 	}
 
-	public void OnTriggerStay(Collider asdf)
+	public void OnTriggerStay(Collider other)
 	{
-	if(asdf.gameObject.tag == "Redcoat")
-		p.GetFrontHitboxTarget(asdf.gameObject.GetComponent("Redcoat"));
+	if(other.gameObject.tag == "Redcoat")
+		p.GetFrontHitboxTarget(other.gameObject.GetComponent("Redcoat"));
 	}
 	
-	public void OnTriggerExit(Collider asdf)
+	public void OnTriggerExit(Collider other)
 	{
-	if (asdf.gameObject.tag == "Redcoat")
-		p.RemoveFrontHitboxTarget(asdf.gameObject.GetComponent("Redcoat"));
+	if (other.gameObject.tag == "Redcoat")
+		p.RemoveFrontHitboxTarget(other.gameObject.GetComponent("Redcoat"));
 	}
 }

@@ -104,14 +104,14 @@ public class LevelStateController : MonoBehaviour
 
 			if(paused){
 				Time.timeScale=1;
-				for(int rrr=0;rrr<reds.Length;rrr++)
-					((dynamic)reds[rrr].GetComponent("SuperSprite")).UnpauseAnim();
+				for(int i=0;i<reds.Length;i++)
+					((dynamic)reds[i].GetComponent("SuperSprite")).UnpauseAnim();
 				p.GetComponent("SuperSprite").UnpauseAnim();
 				paused=false;
 			}else{
 				Time.timeScale=0;
-				for(int rrr=0;rrr<reds.Length;rrr++)
-					((dynamic)reds[rrr].GetComponent("SuperSprite")).PauseAnim();
+				for(int i=0;i<reds.Length;i++)
+					((dynamic)reds[i].GetComponent("SuperSprite")).PauseAnim();
 				p.GetComponent("SuperSprite").PauseAnim();
 				paused=true;
 			}
@@ -142,8 +142,8 @@ public class LevelStateController : MonoBehaviour
 		cutsceneCamInfo=h;
 	}
 	
-	public void SetCutsceneCamInfo(string a,object b){
-		cutsceneCamInfo[a]=b;
+	public void SetCutsceneCamInfo(string key,object value){
+		cutsceneCamInfo[key]=value;
 	}
 
 	public Hashtable GetCutscenePlayerInfo(){
@@ -154,8 +154,8 @@ public class LevelStateController : MonoBehaviour
 		cutscenePlayerInfo=h;
 	}
 	
-	public void SetCutscenePlayerInfo(string a,object b){
-		cutscenePlayerInfo[a]=b;
+	public void SetCutscenePlayerInfo(string key,object value){
+		cutscenePlayerInfo[key]=value;
 	}
 
 	public Array GetCutsceneActorInfo(){
@@ -166,9 +166,9 @@ public class LevelStateController : MonoBehaviour
 		cutsceneActorInfo=a;
 	}
 
-	public void SpawnLoudNoise(Vector3 l,float m){
-		ln=((Transform)Instantiate(noisePrefab,l,Quaternion.identity)).GetComponent("LoudNoise");
-		ln.magnitude=m;
+	public void SpawnLoudNoise(Vector3 position,float magnitude){
+		ln=((Transform)Instantiate(noisePrefab,position,Quaternion.identity)).GetComponent("LoudNoise");
+		ln.magnitude=magnitude;
 		ln=null;
 	}
 	
@@ -176,26 +176,26 @@ public class LevelStateController : MonoBehaviour
         {
             Redcoat[] reds = FindObjectsOfType(typeof(Redcoat)) as Redcoat[];
 
-	   		for(int rrr=0;rrr<reds.Length;rrr++)
+	   		for(int i=0;i<reds.Length;i++)
 	   		{
-				((dynamic)reds[rrr].myTrack).Unregister(reds[rrr].gameObject);
-				((dynamic)reds[rrr].GetComponent("SuperSprite")).UnpauseAnim();
-				if(!reds[rrr].isDowned)
-					reds[rrr].Spawn();
+				((dynamic)reds[i].myTrack).Unregister(reds[i].gameObject);
+				((dynamic)reds[i].GetComponent("SuperSprite")).UnpauseAnim();
+				if(!reds[i].isDowned)
+					reds[i].Spawn();
 			}
 
-			for(int rrr=0;rrr<enemiesToReset.length;rrr++){
-				((dynamic)enemiesToReset[rrr]).myTrack.Unregister(((dynamic)enemiesToReset[rrr]).gameObject);
-				((dynamic)enemiesToReset[rrr]).GetComponent("SuperSprite").UnpauseAnim();
-				((dynamic)enemiesToReset[rrr]).Spawn();
+			for(int i=0;i<enemiesToReset.length;i++){
+				((dynamic)enemiesToReset[i]).myTrack.Unregister(((dynamic)enemiesToReset[i]).gameObject);
+				((dynamic)enemiesToReset[i]).GetComponent("SuperSprite").UnpauseAnim();
+				((dynamic)enemiesToReset[i]).Spawn();
 			}
 
 			p.myTrack.Unregister(p.gameObject);
 			p.Spawn();
 			cam.OnRespawn();
 			
-			for(int rrr=0;rrr<switches.length;rrr++)
-				((dynamic)switches[rrr]).SendMessage("Respawn",SendMessageOptions.DontRequireReceiver);
+			for(int i=0;i<switches.length;i++)
+				((dynamic)switches[i]).SendMessage("Respawn",SendMessageOptions.DontRequireReceiver);
 			
 			playerIsDead=false;
 			
@@ -203,8 +203,8 @@ public class LevelStateController : MonoBehaviour
 			
 		}
 	
-	public void RespawnMeLater(Redcoat rrr){
-		enemiesToReset.Push(rrr);
+	public void RespawnMeLater(Redcoat redcoat){
+		enemiesToReset.Push(redcoat);
 	}
 	
 	public void RespawnMeLater(GameObject g){
@@ -225,8 +225,8 @@ public class LevelStateController : MonoBehaviour
 
 		Redcoat[] reds = FindObjectsOfType(typeof(Redcoat)) as Redcoat[];
 		
-		for(int rrr=0;rrr<reds.Length;rrr++)
-			reds[rrr].Freeze();
+		for(int i=0;i<reds.Length;i++)
+			reds[i].Freeze();
 	}
 	
 	public void PlayerWon(){

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 [RequireComponent(typeof(CharacterController))]
@@ -45,7 +44,7 @@ public class PlatformerController : MonoBehaviour
 	{
 		print(characterID + " Success");
 
-		if ((Object) GameObject.Find("CharacterID") != (Object) null)
+		if (GameObject.Find("CharacterID") != null)
 		{
 			characterID = (int) ((dynamic) GameObject.Find("CharacterID").GetComponent("charaSelectID")).characterID;
 		}
@@ -78,12 +77,12 @@ public class PlatformerController : MonoBehaviour
 		movement.controllerBaseSize[2] = new Vector3(0.93246096f, 0.5137526f, 1.7981341f);
 		movement.controllerBaseSize[3] = new Vector3(0.65503454f, 0.30825156f, 1.2843815f);
 		movement.controllerCrouchSize = new Vector3(0.39815825f, 0.36772484f, 0.9170484f);
-		l = ((myCamera as Component).GetComponent("LevelStateController") as MonoBehaviour);
+		l = ((myCamera as Component).GetComponent("LevelStateController"));
 		AudioManager audio = (AudioManager) gameObject.GetComponentInChildren(typeof(AudioManager));
-		if ((Object) audio != (Object) null)
+		if (audio != null)
 		{
 			audioManager = audio;
-			((dynamic) audioManager).SetPlayerCharacterActorByCharacterID(this.characterID);
+			audioManager.SetPlayerCharacterActorByCharacterID(this.characterID);
 			audioManager.Init();
 		}
 		SetControllerSize(false);
@@ -134,11 +133,11 @@ public class PlatformerController : MonoBehaviour
 		Spawn();
 	}
 
-	public virtual void TryStealthUpdate(int asdf, Vector3 pos)
+	public virtual void TryStealthUpdate(int stealthTrigger, Vector3 pos)
 	{
 		if (!movement.isInStealth)
 		{
-			if ((asdf == 1 && movement.stealthEnable2) || (asdf == 2 && movement.stealthEnable1))
+			if ((stealthTrigger == 1 && movement.stealthEnable2) || (stealthTrigger == 2 && movement.stealthEnable1))
 			{
 				movement.stealthVector = -Vector3.Project(GameObject.Find("Sprites").transform.position - pos, transform.TransformDirection(Vector3.forward)) * 1.05f;
 			}
@@ -159,27 +158,24 @@ public class PlatformerController : MonoBehaviour
 		myCameraC.StealthZoom();
 	}
 
-	public virtual void SetControllerSize(bool a)
+	public virtual void SetControllerSize(bool crouched)
 	{
-		if (a)
+		if (crouched)
 		{
-			float newCenterHeight = movement.controllerCrouchSize.x;
 			Vector3 newCenter = controller.center;
-			newCenter.y = newCenterHeight;
+			newCenter.y = movement.controllerCrouchSize.x;
 			controller.center = newCenter;
 			controller.radius = movement.controllerCrouchSize.y;
 			controller.height = movement.controllerCrouchSize.z;
 
-			var yPosCrouched = transform.position.y + 0.096f;
 			Vector3 newPosition = transform.position;
-			newPosition.y = yPosCrouched;
+			newPosition.y = transform.position.y + 0.096f;
 			transform.position = newPosition;
 		}
 		else
 		{
-			float newCenterHeight = movement.controllerBaseSize[characterID].x;
 			Vector3 newCenter = controller.center;
-			newCenter.y = newCenterHeight;
+			newCenter.y = movement.controllerBaseSize[characterID].x;
 			controller.center = newCenter;
 			controller.radius = movement.controllerBaseSize[characterID].y;
 			controller.height = movement.controllerBaseSize[characterID].z;
@@ -203,11 +199,11 @@ public class PlatformerController : MonoBehaviour
 		}
 	}
 
-	public virtual void SetAnim(string asdf)
+	public virtual void SetAnim(string animName)
 	{
-		if ((sprite.GetCurAnim().name != asdf) && (!sprite.IsHidden()))
+		if ((sprite.GetCurAnim().name != animName) && (!sprite.IsHidden()))
 		{
-			((dynamic) anim).SetAnim(asdf);
+			((dynamic) anim).SetAnim(animName);
 		}
 	}
 
@@ -385,9 +381,8 @@ public class PlatformerController : MonoBehaviour
 
 		if (movement.actionTime < 0.3f)
 		{
-			float yPos = transform.position.y - Mathf.Abs(transform.position.y - movement.takedownVictim.transform.position.y) * Time.deltaTime;
 			Vector3 newPos = transform.position;
-			newPos.y = yPos;
+			newPos.y = transform.position.y - Mathf.Abs(transform.position.y - movement.takedownVictim.transform.position.y) * Time.deltaTime;
 
 			transform.position = newPos;
 		}
@@ -426,13 +421,11 @@ public class PlatformerController : MonoBehaviour
 		canControl = false;
 		movement.speed = 0;
 		movement.isPullingUp = true;
-		float yPos = transform.position.y + controller.height * 4 * Time.deltaTime;
 		Vector3 newPos = transform.position;
-		newPos.y = yPos;
+		newPos.y = transform.position.y + controller.height * 4 * Time.deltaTime;
 		transform.position = newPos;
-		float yPos2 = transform.Find("HangingTrigger").position.y - controller.height * 4 * Time.deltaTime;
 		Vector3 newPos2 = transform.Find("HangingTrigger").position;
-		newPos2.y = yPos2;
+		newPos2.y = transform.Find("HangingTrigger").position.y - controller.height * 4 * Time.deltaTime;
 		transform.Find("HangingTrigger").position = newPos2;
 
 		if (movement.actionTime > 0.25f)
@@ -454,9 +447,8 @@ public class PlatformerController : MonoBehaviour
 		movement.speed = 0;
 		jump.numberOfJumps = 0;
 
-		float yPos = transform.position.y + (hangerY - triggerY);
 		Vector3 newPos = transform.position;
-		newPos.y = yPos;
+		newPos.y = transform.position.y + (hangerY - triggerY);
 		transform.position = newPos;
 
 		if (characterID == 3)
@@ -477,7 +469,7 @@ public class PlatformerController : MonoBehaviour
 		}
 	}
 
-	public virtual void ApplyDamage(int asdf)
+	public virtual void ApplyDamage(int damage)
 	{
 		if (movement.isHanging)
 		{
@@ -485,7 +477,7 @@ public class PlatformerController : MonoBehaviour
 		}
 		movement.isBeingHit = true;
 		movement.actionTime = 0;
-		myPlayerState.UpdateHP(-asdf);
+		myPlayerState.UpdateHP(-damage);
 		canControl = false;
 	}
 
@@ -634,7 +626,7 @@ public class PlatformerController : MonoBehaviour
 			if (movement.curDir != movement.primaryZoneInfo[1])
 			{
 				movement.curDir = movement.primaryZoneInfo[1];
-				transform.eulerAngles = (Vector3) movement.primaryZoneInfo[0];
+				transform.eulerAngles = movement.primaryZoneInfo[0];
 			}
 
 			if (movement.isMoving)
@@ -1005,28 +997,28 @@ public class PlatformerController : MonoBehaviour
 		}
 	}
 
-	public virtual void AddZone(string asdf, Vector3[] info)
+	public virtual void AddZone(string zoneName, Vector3[] info)
 	{
 		if (movement.primaryZoneName == string.Empty)
 		{
-			movement.primaryZoneName = asdf;
+			movement.primaryZoneName = zoneName;
 			movement.primaryZoneInfo = info;
 			for (int i = 0; i < 5; i++)
 			{
 				movement.primaryZoneInfo[i] = info[i];
 			}
 		}
-		else if (asdf != movement.primaryZoneName)
+		else if (zoneName != movement.primaryZoneName)
 		{
-			movement.secondaryZoneName = asdf;
+			movement.secondaryZoneName = zoneName;
 			movement.secondaryZoneInfo = info;
 			movement.primaryZoneInfo[3] = movement.secondaryZoneInfo[3];
 		}
 	}
 
-	public virtual void RemoveZone(string asdf)
+	public virtual void RemoveZone(string zoneName)
 	{
-		if (movement.primaryZoneName == asdf)
+		if (movement.primaryZoneName == zoneName)
 		{
 			StartCoroutine(ChangeZones());
 		}
@@ -1072,26 +1064,26 @@ public class PlatformerController : MonoBehaviour
 		}
 	}
 
-	public virtual bool IsInZone(string asdf)
+	public virtual bool IsInZone(string zoneName)
 	{
-		var result = GetPrimaryZoneName() == asdf;
+		var result = GetPrimaryZoneName() == zoneName;
 		if (!result)
 		{
-			result = GetSecondaryZoneName() == asdf;
+			result = GetSecondaryZoneName() == zoneName;
 		}
 		return result;
 	}
 
-	public virtual bool IsAlsoInZone(string curZone, string asdf)
+	public virtual bool IsAlsoInZone(string curZone, string otherZone)
 	{
 		var result = GetPrimaryZoneName() == curZone;
 		if (result)
 		{
-			result = GetSecondaryZoneName() == asdf;
+			result = GetSecondaryZoneName() == otherZone;
 		}
 		if (!result)
 		{
-			result = GetPrimaryZoneName() == asdf;
+			result = GetPrimaryZoneName() == otherZone;
 			if (result)
 			{
 				result = GetSecondaryZoneName() == curZone;

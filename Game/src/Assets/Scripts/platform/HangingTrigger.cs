@@ -21,8 +21,7 @@ public class HangingTrigger : MonoBehaviour
 
 	public void Start()
 	{
-		Transform parentTransform = transform.parent;
-		AudioManager genericAudioManager=(AudioManager)parentTransform.GetComponentInChildren(typeof(AudioManager));
+		AudioManager genericAudioManager=(AudioManager)transform.parent.GetComponentInChildren(typeof(AudioManager));
 		if(genericAudioManager!=null)
 			audioManager=genericAudioManager;
 	}
