@@ -58,21 +58,14 @@ public class Zone_Warehouse11 : MonoBehaviour
 		this.fov = new Vector3(55f, 0f, 0f);
 		this.zoneName = "Warehouse11";
 		this.zoneInfo = new Vector3[7];
-		ref Vector3 reference = ref this.zoneInfo[0];
-		reference = new Vector3(0f, -270f, 0f);
-		ref Vector3 reference2 = ref this.zoneInfo[1];
-		reference2 = this.newPlayerForwardDir;
-		ref Vector3 reference3 = ref this.zoneInfo[2];
-		reference3 = this.newCameraGoalPos;
-		ref Vector3 reference4 = ref this.zoneInfo[4];
-		reference4 = this.snapToFactor;
-		ref Vector3 reference5 = ref this.zoneInfo[5];
-		reference5 = this.snapToAdditive;
-		ref Vector3 reference6 = ref this.zoneInfo[6];
-		reference6 = this.fov;
+		this.zoneInfo[0] = new Vector3(0f, -270f, 0f);
+		this.zoneInfo[1] = this.newPlayerForwardDir;
+		this.zoneInfo[2] = this.newCameraGoalPos;
+		this.zoneInfo[4] = this.snapToFactor;
+		this.zoneInfo[5] = this.snapToAdditive;
+		this.zoneInfo[6] = this.fov;
 		this.joint1 = new Vector3(53.57733f, -12f, 29f);
-		ref Vector3 reference7 = ref this.zoneInfo[3];
-		reference7 = this.joint1;
+		this.zoneInfo[3] = this.joint1;
 	}
 
 	public virtual void OnTriggerEnter(Collider other)
@@ -84,8 +77,7 @@ public class Zone_Warehouse11 : MonoBehaviour
 				"Warehouse10"
 			})))
 			{
-				ref Vector3 reference = ref this.zoneInfo[3];
-				reference = this.joint1;
+				this.zoneInfo[3] = this.joint1;
 			}
 			UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
 			{

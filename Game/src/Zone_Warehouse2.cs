@@ -58,22 +58,15 @@ public class Zone_Warehouse2 : MonoBehaviour
 		this.fov = new Vector3(70f, 0f, 0f);
 		this.zoneName = "Warehouse2";
 		this.zoneInfo = new Vector3[7];
-		ref Vector3 reference = ref this.zoneInfo[0];
-		reference = new Vector3(0f, -90f, 0f);
-		ref Vector3 reference2 = ref this.zoneInfo[1];
-		reference2 = this.newPlayerForwardDir;
-		ref Vector3 reference3 = ref this.zoneInfo[2];
-		reference3 = this.newCameraGoalPos;
-		ref Vector3 reference4 = ref this.zoneInfo[4];
-		reference4 = this.snapToFactor;
-		ref Vector3 reference5 = ref this.zoneInfo[5];
-		reference5 = this.snapToAdditive;
-		ref Vector3 reference6 = ref this.zoneInfo[6];
-		reference6 = this.fov;
+		this.zoneInfo[0] = new Vector3(0f, -90f, 0f);
+		this.zoneInfo[1] = this.newPlayerForwardDir;
+		this.zoneInfo[2] = this.newCameraGoalPos;
+		this.zoneInfo[4] = this.snapToFactor;
+		this.zoneInfo[5] = this.snapToAdditive;
+		this.zoneInfo[6] = this.fov;
 		this.joint1 = new Vector3(103.0179f, 1.452658f, 0.3834209f);
 		this.joint2 = new Vector3(103.0179f, 1.452658f, 21.13382f);
-		ref Vector3 reference7 = ref this.zoneInfo[3];
-		reference7 = this.joint1;
+		this.zoneInfo[3] = this.joint1;
 	}
 
 	public virtual void OnTriggerEnter(Collider other)
@@ -85,16 +78,14 @@ public class Zone_Warehouse2 : MonoBehaviour
 				"Warehouse1"
 			})))
 			{
-				ref Vector3 reference = ref this.zoneInfo[3];
-				reference = this.joint1;
+				this.zoneInfo[3] = this.joint1;
 			}
 			else if (RuntimeServices.ToBool(RuntimeServices.Invoke(this.PlayerController, "IsInZone", new object[1]
 			{
 				"Warehouse3"
 			})))
 			{
-				ref Vector3 reference2 = ref this.zoneInfo[3];
-				reference2 = this.joint2;
+				this.zoneInfo[3] = this.joint2;
 			}
 			UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
 			{

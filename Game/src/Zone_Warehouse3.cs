@@ -60,23 +60,16 @@ public class Zone_Warehouse3 : MonoBehaviour
 		this.fov = new Vector3(50f, 0f, 0f);
 		this.zoneName = "Warehouse3";
 		this.zoneInfo = new Vector3[7];
-		ref Vector3 reference = ref this.zoneInfo[0];
-		reference = new Vector3(0f, -180f, 0f);
-		ref Vector3 reference2 = ref this.zoneInfo[1];
-		reference2 = this.newPlayerForwardDir;
-		ref Vector3 reference3 = ref this.zoneInfo[2];
-		reference3 = this.newCameraGoalPos;
-		ref Vector3 reference4 = ref this.zoneInfo[4];
-		reference4 = this.snapToFactor;
-		ref Vector3 reference5 = ref this.zoneInfo[5];
-		reference5 = this.snapToAdditive;
-		ref Vector3 reference6 = ref this.zoneInfo[6];
-		reference6 = this.fov;
+		this.zoneInfo[0] = new Vector3(0f, -180f, 0f);
+		this.zoneInfo[1] = this.newPlayerForwardDir;
+		this.zoneInfo[2] = this.newCameraGoalPos;
+		this.zoneInfo[4] = this.snapToFactor;
+		this.zoneInfo[5] = this.snapToAdditive;
+		this.zoneInfo[6] = this.fov;
 		this.joint1 = new Vector3(103.0179f, 1.452658f, 21.13382f);
 		this.joint2 = new Vector3(10.28018f, -25.59573f, 21.13382f);
 		this.joint3 = new Vector3(85.34437f, 1.452658f, 21.13382f);
-		ref Vector3 reference7 = ref this.zoneInfo[3];
-		reference7 = this.joint1;
+		this.zoneInfo[3] = this.joint1;
 	}
 
 	public virtual void OnTriggerEnter(Collider other)
@@ -88,8 +81,7 @@ public class Zone_Warehouse3 : MonoBehaviour
 				"Warehouse2"
 			})))
 			{
-				ref Vector3 reference = ref this.zoneInfo[3];
-				reference = this.joint1;
+				this.zoneInfo[3] = this.joint1;
 				UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
 				{
 					this.zoneName,
@@ -101,8 +93,7 @@ public class Zone_Warehouse3 : MonoBehaviour
 				"Warehouse4"
 			})))
 			{
-				ref Vector3 reference2 = ref this.zoneInfo[3];
-				reference2 = this.joint2;
+				this.zoneInfo[3] = this.joint2;
 				UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
 				{
 					this.zoneName,
@@ -114,8 +105,7 @@ public class Zone_Warehouse3 : MonoBehaviour
 				"Warehouse6"
 			})))
 			{
-				ref Vector3 reference3 = ref this.zoneInfo[3];
-				reference3 = this.joint3;
+				this.zoneInfo[3] = this.joint3;
 				UnityRuntimeServices.Invoke(this.PlayerController, "AddZone", new object[2]
 				{
 					this.zoneName,

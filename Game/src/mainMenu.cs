@@ -102,11 +102,11 @@ public class mainMenu : MonoBehaviour{
 		}
 	}
 	
-	public virtual IEnumerator LaunchLevelAfterDelay(int l, int s){
-		print("launching in "+s);
+	public virtual IEnumerator LaunchLevelAfterDelay(int level, int seconds){
+		print("launching in "+seconds);
 		launching=true;
-		yield return new WaitForSeconds(s);
-		Application.LoadLevel(l);
+		yield return new WaitForSeconds(seconds);
+		Application.LoadLevel(level);
 	}
 
 	public virtual void Down(){
@@ -143,13 +143,13 @@ public class mainMenu : MonoBehaviour{
 			ChangeMenu(selection);
 	}
 
-	public virtual void ChangeMenu (int b){
+	public virtual void ChangeMenu (int menu){
 		int farAway=5;
 		var temp=menus[activeMenu].position;
 		temp.z=farAway;
 		menus[activeMenu].position=temp;
 		
-		activeMenu=b;
+		activeMenu=menu;
 		var closeBy=1.5f;
 		var temp2=menus[activeMenu].position;
 		temp2.z=closeBy;

@@ -59,23 +59,23 @@ public class AnimationController : MonoBehaviour
 	}
 	
 	public virtual 
-	int SetAnim ( string asdf )  {
+	int SetAnim ( string baseAnimName )  {
 		var tag = ((dynamic)sprite).gameObject.tag;
 		
 		if ( tag == "Player" ) {
-			var pSpriteType = ((dynamic)sprite).gameObject.GetComponent(((dynamic)sprite).gameObject.name).characterID;
-			if ( pSpriteType == 0 ) 	// J
-				((dynamic)sprite).DoAnim( IndexOf( "J"+asdf ) ); 
-			else if ( pSpriteType == 1) // A
-				((dynamic)sprite).DoAnim( IndexOf( "A"+asdf ) ); 
-			else if ( pSpriteType == 2) // D
-				((dynamic)sprite).DoAnim( IndexOf( "D"+asdf ) ); 
-			else if ( pSpriteType == 3) // S
-				((dynamic)sprite).DoAnim( IndexOf( "S"+asdf ) ); 
+			var characterID = ((dynamic)sprite).gameObject.GetComponent(((dynamic)sprite).gameObject.name).characterID;
+			if ( characterID == 0 ) 	// J
+				((dynamic)sprite).DoAnim( IndexOf( "J"+baseAnimName ) ); 
+			else if ( characterID == 1) // A
+				((dynamic)sprite).DoAnim( IndexOf( "A"+baseAnimName ) ); 
+			else if ( characterID == 2) // D
+				((dynamic)sprite).DoAnim( IndexOf( "D"+baseAnimName ) ); 
+			else if ( characterID == 3) // S
+				((dynamic)sprite).DoAnim( IndexOf( "S"+baseAnimName ) ); 
 			SetCurAnim();
 			
 		} else if ( tag == "Redcoat" ) {
-			return IndexOf( asdf );
+			return IndexOf( baseAnimName );
 		}
 		
 		return 0;

@@ -56,17 +56,17 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 
 	public virtual Vector3 GetCoordsAtT(float t)
 	{
-		return trackOrigin + new Vector3((Single)0, (Single)0, t);
+		return trackOrigin + new Vector3(0, 0, t);
 	}
 
 	public virtual Vector3 ToTrack(Vector3 a)
 	{
-		return Vector3.Scale(GetCoordsAtT(GetTAtCoords(a)), new Vector3((Single)1, (Single)0, (Single)1)) + new Vector3((Single)0, a.y, (Single)0);
+		return Vector3.Scale(GetCoordsAtT(GetTAtCoords(a)), new Vector3(1, 0, 1)) + new Vector3(0, a.y, 0);
 	}
 
 	public virtual Vector3 GetCamCoordsAtT(float t)
 	{
-		return camTrackOrigin + new Vector3((Single)0, (Single)0, t);
+		return camTrackOrigin + new Vector3(0, 0, t);
 	}
 
 	public virtual void  Awake()
@@ -222,7 +222,7 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 			if (g.tag == "Redcoat")
 			{
 				characters.Push(g);
-				UnityRuntimeServices.Invoke(g.GetComponent("Redcoat"), "SetDepth", new object[]{(Single)((Single)(characters.length) / 50)}, typeof(MonoBehaviour));
+				UnityRuntimeServices.Invoke(g.GetComponent("Redcoat"), "SetDepth", new object[]{characters.length / 50.0f}, typeof(MonoBehaviour));
 			}
 		}
 	}
@@ -248,7 +248,7 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 				i = 0;
 				for (; i < characters.length; i++)
 				{
-					UnityRuntimeServices.Invoke(RuntimeServices.Invoke(characters[i], "GetComponent", new object[]{"Redcoat"}), "SetDepth", new object[]{(Single)((Single)(i + 1) / 50)}, typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(RuntimeServices.Invoke(characters[i], "GetComponent", new object[]{"Redcoat"}), "SetDepth", new object[]{(i + 1) / 50.0f}, typeof(MonoBehaviour));
 				}
 			}
 		}

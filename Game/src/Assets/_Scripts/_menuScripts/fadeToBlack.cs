@@ -12,9 +12,8 @@ public class fadeToBlack : MonoBehaviour {
 	}
 	
 	public virtual void OnGUI(){
-		float tempAlpha = alpha;
 		Color tempColor = GUI.color;
-		tempColor.a = tempAlpha;
+		tempColor.a = alpha;
 		GUI.color = tempColor;
 		GUI.depth = drawDepth;
 		GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), fadeOutTexture);

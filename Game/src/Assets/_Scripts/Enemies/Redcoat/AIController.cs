@@ -41,24 +41,24 @@ public class AIController : MonoBehaviour
     }
 
     // kept as PlatformerController.AddZone/RemoveZone keep the player's zones (copies: the zone's own array stays as it is)
-    public virtual void AddZone(string z, Vector3[] info)
+    public virtual void AddZone(string zoneName, Vector3[] info)
     {
         if (primaryZoneName == string.Empty)
         {
-            primaryZoneName = z;
+            primaryZoneName = zoneName;
             primaryZoneInfo = (Vector3[])info.Clone();
         }
-        else if (z != primaryZoneName)
+        else if (zoneName != primaryZoneName)
         {
-            secondaryZoneName = z;
+            secondaryZoneName = zoneName;
             secondaryZoneInfo = (Vector3[])info.Clone();
             primaryZoneInfo[3] = secondaryZoneInfo[3];
         }
     }
 
-    public virtual void RemoveZone(string z)
+    public virtual void RemoveZone(string zoneName)
     {
-        if (primaryZoneName == z)
+        if (primaryZoneName == zoneName)
         {
             Vector3[] temp = primaryZoneInfo;
             primaryZoneInfo = secondaryZoneInfo;

@@ -156,8 +156,8 @@ public class Cutscene1 : MonoBehaviour
 			case 0 :
 			
 				if ( cutsceneTime >= DelayInSeconds 
-					&& p.curState != 13 
-					&& p.curState != 8 ) 
+					&& p.curState != (int)myState.uncovering 
+					&& p.curState != (int)myState.doing_coverTakedown ) 
 				{
 						p.SendMessage("StartActing", playerInfo);
 						playerCueCount += 1;
@@ -223,8 +223,8 @@ public class Cutscene1 : MonoBehaviour
 					
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorInterval = 0;	
 					
-					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[0] = (EnemyBase.EnemyState)5;
-					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[1] = (EnemyBase.EnemyState)4;
+					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[0] = EnemyBase.EnemyState.Patrol;
+					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorSet[1] = EnemyBase.EnemyState.PatrolLeft;
 					
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorTimers[0] = 8;
 					((Redcoat)actors[0].GetComponent(actors[0].tag)).idleBehaviorTimers[1] = 8;
