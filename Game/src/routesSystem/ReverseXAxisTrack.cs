@@ -72,19 +72,9 @@ public class ReverseXAxisTrack : MonoBehaviour
 		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 	}
@@ -114,19 +104,9 @@ public class ReverseXAxisTrack : MonoBehaviour
 		isActive = true;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = true;
-				}
+				child.gameObject.active = true;
 			}
 		}
 	}
@@ -136,19 +116,9 @@ public class ReverseXAxisTrack : MonoBehaviour
 		isActive = false;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 	}

@@ -77,19 +77,9 @@ public class XAxisTrack : MonoBehaviour
 		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 	}
@@ -115,19 +105,9 @@ public class XAxisTrack : MonoBehaviour
 		isActive = true;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = true;
-				}
+				child.gameObject.active = true;
 			}
 		}
 	}
@@ -137,19 +117,9 @@ public class XAxisTrack : MonoBehaviour
 		isActive = false;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 	}

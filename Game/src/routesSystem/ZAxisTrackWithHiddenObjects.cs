@@ -74,19 +74,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 		characters = new UnityScript.Lang.Array();
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 	}
@@ -116,19 +106,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 		isActive = true;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = true;
-				}
+				child.gameObject.active = true;
 			}
 		}
 		if (objectsToHide.Length > 0)
@@ -142,19 +122,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 				}
 				else
 				{
-					IEnumerator iterator = ((IEnumerable)objectsToHide[i].transform).GetEnumerator();
-					if (iterator != null)
+					foreach (Transform child in objectsToHide[i].transform)
 					{
-						while (iterator.MoveNext())
-						{
-							object iteratorVariable1 = iterator.Current;
-							if (!(iteratorVariable1 is Transform))
-							{
-								iteratorVariable1 = RuntimeServices.Coerce(iteratorVariable1, typeof(Transform));
-							}
-							Transform child = (Transform)iteratorVariable1;
-							child.gameObject.active = false;
-						}
+						child.gameObject.active = false;
 					}
 				}
 			}
@@ -166,19 +136,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 		isActive = false;
 		if (transform.childCount > 0)
 		{
-			IEnumerator iterator = ((IEnumerable)transform).GetEnumerator();
-			if (iterator != null)
+			foreach (Transform child in transform)
 			{
-				while (iterator.MoveNext())
-				{
-					object iteratorVariable0 = iterator.Current;
-					if (!(iteratorVariable0 is Transform))
-					{
-						iteratorVariable0 = RuntimeServices.Coerce(iteratorVariable0, typeof(Transform));
-					}
-					Transform child = (Transform)iteratorVariable0;
-					child.gameObject.active = false;
-				}
+				child.gameObject.active = false;
 			}
 		}
 		if (objectsToHide.Length > 0)
@@ -192,19 +152,9 @@ public class ZAxisTrackWithHiddenObjects : MonoBehaviour
 				}
 				else
 				{
-					IEnumerator iterator = ((IEnumerable)objectsToHide[i].transform).GetEnumerator();
-					if (iterator != null)
+					foreach (Transform child in objectsToHide[i].transform)
 					{
-						while (iterator.MoveNext())
-						{
-							object iteratorVariable1 = iterator.Current;
-							if (!(iteratorVariable1 is Transform))
-							{
-								iteratorVariable1 = RuntimeServices.Coerce(iteratorVariable1, typeof(Transform));
-							}
-							Transform child = (Transform)iteratorVariable1;
-							child.gameObject.active = true;
-						}
+						child.gameObject.active = true;
 					}
 				}
 			}
