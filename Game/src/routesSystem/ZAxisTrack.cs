@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
-using System.Collections;
 
 [Serializable]
 public class ZAxisTrack : MonoBehaviour
